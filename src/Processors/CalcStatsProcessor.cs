@@ -1,0 +1,55 @@
+using MahjongAI.MahjongContext;
+using MahjongAI.StandardMahjong;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace MahjongAI.Processors
+{
+    /// <summary>
+    /// 统计档案计算流程器
+    /// </summary>
+    internal class CalcStatsProcessor
+    {
+        public static void Run(CalcContext calcContext)
+        {
+            calcContext.stats = CalcStats(calcContext.handIDs, calcContext.fuLouList, calcContext.yakuPaiList);
+        }
+        private static Stats CalcStats(List<MahjongID> handIDs, List<Face> fuLouList, List<MahjongID> yakuPaiList)
+        {
+            bool IsYakuPai(MahjongID id) => yakuPaiList.Contains(id);
+
+            var stats = new Stats();
+            var concealedTiles = new List<MahjongID>(handIDs);
+
+            foreach (var fuLou in fuLouList) concealedTiles.AddRange(fuLou.tiles.Select(x => x.ToID()));
+
+            // 花色统计
+            var wanCnt = concealedTiles.Count(id => id.IsWan());
+            var bingCnt = concealedTiles.Count(id => id.IsBing());
+            var tiaoCnt = concealedTiles.Count(id => id.IsTiao());
+            stats.MaxNumberTileCount = Math.Max(wanCnt, Math.Max(bingCnt, tiaoCnt));
+            if (stats.MaxNumberTileCount == wanCnt) stats.MaxNumberTileSuit = TileSuit.WAN;
+            else if (stats.MaxNumberTileCount == bingCnt) stats.MaxNumberTileSuit = TileSuit.BING;
+            else if (stats.MaxNumberTileCount == tiaoCnt) stats.MaxNumberTileSuit = TileSuit.TIAO;
+            else stats.MaxNumberTileSuit = TileSuit.None;
+
+            // 对子统计
+            var groupsByID = handIDs.GroupBy(id => id);
+            stats.PairCount = groupsByID.Count(g => g.Count() >= 2);
+            stats.HonorPairCount = groupsByID.Count(g => g.Key.IsHonor() && g.Count() >= 2);
+            stats.YakuPairCount = groupsByID.Count(g => IsYakuPai(g.Key) && g.Count() >= 2);
+
+            // 刻子统计
+            var groupsByConcealedID = concealedTiles.GroupBy(id => id);
+            stats.HonorTripletCount = groupsByConcealedID.Count(g => g.Key.IsHonor() && g.Count() >= 3);
+            stats.YakuTripletCount = groupsByConcealedID.Count(g => IsYakuPai(g.Key) && g.Count() >= 3);
+
+            // 幺九牌统计
+            stats.TerminalHonorCount = handIDs.Count(id => id.IsTerminal() || id.IsHonor());
+
+            return stats;
+        }
+
+    }
+}
