@@ -437,8 +437,8 @@ namespace MahjongAI.Impl
 			// winds are the same, that wind appears twice.
 			List<MahjongID> yakuPai = new(MahjongID_Set.SANYUAN_PAI)
 			{
-				MahjongID_Set.FENG_PAI[request.RoundWind],
-				MahjongID_Set.FENG_PAI[request.SeatWind]
+				MahjongID_Set.FENG_PAI[request.RoundWind - 27],
+				MahjongID_Set.FENG_PAI[request.SeatWind - 27]
 			};
 
 			CalcContext ctx = new()

@@ -351,8 +351,8 @@ internal class DecideOnDrawImpl
 
         // The round wind and the seat wind are added separately, so a double wind appears twice in
         // the list.
-        otherYakuPaiList.Add(MahjongID_Set.FENG_PAI[request.RoundWind]);
-        otherYakuPaiList.Add(MahjongID_Set.FENG_PAI[request.SeatWind]);
+        otherYakuPaiList.Add(MahjongID_Set.FENG_PAI[request.RoundWind - 27]);
+        otherYakuPaiList.Add(MahjongID_Set.FENG_PAI[request.SeatWind - 27]);
 
         // 3) 填充顶层上下文
         CalcContext calcContext = new CalcContext

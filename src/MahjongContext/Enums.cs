@@ -2,16 +2,6 @@ using System;
 
 namespace MahjongAI.MahjongContext
 {
-    internal enum TileStrategy
-    {
-        None,
-        Riichi,
-        Honitsu,       // 混一色
-        YakuHai,
-        ShokuTanyao,   // 断幺鸣牌
-        Chiitoi        // 七对向听
-    }
-
     /// <summary>
     /// Bit values let paths combine, e.g. Normal | Chiitoi = 3; None = 0 means no path.
     /// </summary>

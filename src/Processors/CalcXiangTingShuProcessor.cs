@@ -55,7 +55,7 @@ namespace MahjongAI.Processors
             int sNoHead = 8 - 2 * meld - rem;
 
             int sHead = int.MaxValue;
-            for (int idx = 0; idx < r.HuaSeSplitResult.Count; ++idx)
+            for (int idx = 0; idx < r.HuaSeSplitResult.Length; ++idx)
             {
                 var head = r.HuaSeSplitResult[idx];
                 if (!head.isHasHead) continue;

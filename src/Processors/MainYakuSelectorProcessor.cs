@@ -92,12 +92,12 @@ namespace MahjongAI.Processors
         static int GetHanEquivalent(YakuType y, bool menzen) => y switch
         {
             // 常见役满
-            YakuType.Daisangen or YakuType.Kokushimusou or YakuType.Suuankou
-                or YakuType.Tsuuiisou or YakuType.Shousuushii
+            YakuType.Daisangen or YakuType.KokushiMusou or YakuType.Suuankou
+                or YakuType.Tsuuiisou or YakuType.Shousuushi
                 or YakuType.Ryuuiisou or YakuType.Chinroutou or YakuType.ChuurenPoutou
                 => 13, // 役满
 
-            YakuType.DaisuushiiDouble or YakuType.DaisangenDouble or YakuType.SuuankouTanki or YakuType.KokushimusouJuusanmen => 26,
+            YakuType.Daisuushi or YakuType.JunseiChuurenPoutou or YakuType.SuuankouTanki or YakuType.Kokushi13 => 26,
             
             // 普通役的近似番数
             YakuType.Riichi => 1, // 立直（不含一发）

@@ -171,6 +171,17 @@ namespace MahjongAI.StandardMahjong
         }
 
         /// <summary>
+        /// GetDaziType 的返回值
+        /// </summary>
+        public static class StackDaziType
+        {
+            public const int 两面搭子 = 0;
+            public const int 边张搭子 = 1;
+            public const int 嵌张搭子 = 2;
+            public const int 对子 = 3;
+        }
+
+        /// <summary>
         /// 计算牌堆里牌型的类型
         /// </summary>
         public int GetDaziType()

@@ -5,6 +5,7 @@ using MahjongAI.MahjongContext;
 using MahjongAI.Processors.DoraCalcers;
 using MahjongAI.Processors.YakuAnalyzers;
 using MahjongAI.StandardMahjong;
+using MahjongAI.Utils;
 
 namespace MahjongAI.Processors.SelectTile.Strategy
 {

@@ -153,18 +153,18 @@ namespace MahjongAI.Processors.YakuAnalyzers._02_TwoHan
         }
 
         /// <summary>
-        /// Relies on each suit's nine IDs being consecutive from WAN1, BING1 and TIAO1.
+        /// Relies on each suit's nine IDs being consecutive from WAN_1, BING_1 and TIAO_1.
         /// </summary>
         private static MahjongID GetId(TileSuit suit, int num)
         {
             switch (suit)
             {
                 case TileSuit.WAN:
-                    return (MahjongID)(((int)MahjongID.WAN1) + (num - 1));
+                    return (MahjongID)(((int)MahjongID.WAN_1) + (num - 1));
                 case TileSuit.BING:
-                    return (MahjongID)(((int)MahjongID.BING1) + (num - 1));
+                    return (MahjongID)(((int)MahjongID.BING_1) + (num - 1));
                 case TileSuit.TIAO:
-                    return (MahjongID)(((int)MahjongID.TIAO1) + (num - 1));
+                    return (MahjongID)(((int)MahjongID.TIAO_1) + (num - 1));
                 default:
                     return MahjongID.NONE;
             }

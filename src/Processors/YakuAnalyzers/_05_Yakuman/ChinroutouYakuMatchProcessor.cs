@@ -151,7 +151,7 @@ namespace MahjongAI.Processors.YakuAnalyzers._05_Yakuman
         /// </summary>
         private static bool IsNumericTerminal(MahjongID id)
         {
-            return IsTerminal(id) && !IsHonor(id);
+            return id.IsTerminal() && !id.IsHonor();
         }
     }
 }

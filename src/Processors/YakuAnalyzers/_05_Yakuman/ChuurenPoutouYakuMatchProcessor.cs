@@ -110,7 +110,7 @@ namespace MahjongAI.Processors.YakuAnalyzers._05_Yakuman
 
                 // 色拼度调整
                 int offsuitCount = ctx.handTileStackEx.ConvertToIDList()
-                                                 .Count(id => (int)GetSuit(id) != suit);
+                                                 .Count(id => (int)id.GetSuit() != suit + 1);
                 // The penalty is -2 per off-suit tile, bottoming out at -16.
                 int colorAdj = Math.Max(OFFSUIT_CAP, OFFSUIT_SINGLE_PEN * offsuitCount);
                 s += colorAdj;

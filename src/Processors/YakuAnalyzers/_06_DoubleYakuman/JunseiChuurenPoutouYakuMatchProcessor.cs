@@ -139,7 +139,7 @@ namespace MahjongAI.Processors.YakuAnalyzers._06_DoubleYakuman
                 }
 
                 int offsuitCount = ctx.handTileStackEx.ConvertToIDList()
-                                                 .Count(id => GetSuit(id) != expectedSuit);
+                                                 .Count(id => id.GetSuit() != expectedSuit);
 
                 // Each off-suit tile takes away 2, down to at most -16, so the cap is reached at
                 // eight off-suit tiles.

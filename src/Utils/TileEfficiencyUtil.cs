@@ -1,0 +1,11 @@
+namespace MahjongAI.Utils
+{
+    /// <summary>
+    /// 牌效率选牌的公共参数
+    /// </summary>
+    internal static class TileEfficiencyUtil
+    {
+        //速度评分与最高分的差在此范围内的弃牌仍作为候选（与 DiscardSelectorProcessor.PickByEffAndDora 的 effDelta 默认值一致）
+        public const int effectiveShantinDif = 200;
+    }
+}
