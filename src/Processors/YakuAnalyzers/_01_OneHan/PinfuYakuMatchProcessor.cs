@@ -18,8 +18,8 @@ internal static class PinfuYakuMatchProcessor
             return;
         }
 
-        // Every plan's score is floored at 0, but it is not capped. Four runs (92) plus a
-        // non-yakuhai head (14) already make 106.
+        // Every plan's score is clamped to 0..100. Four runs (92) plus a non-yakuhai head (14)
+        // would make 106 and count as 100.
         int best = 0;
         foreach (var plan in calcContext.splitResultEx)
         {
@@ -50,6 +50,7 @@ internal static class PinfuYakuMatchProcessor
             }
 
             if (single < 0) single = 0;
+            if (single > 100) single = 100;
             if (single > best) best = single;
         }
         calcContext.yakuMatchScores[YakuType.Pinfu] = best;
