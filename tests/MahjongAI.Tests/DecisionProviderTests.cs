@@ -115,9 +115,10 @@ public class DecisionProviderTests
     [Fact]
     public void DecideOnDraw_ReadyClosedChinitsu_StaysSilentForItsValue()
     {
-        var hand = Tiles.Parse("222345567m88m67m 1p");
+        // 除清一色外只有混一色（3 番）：1m 已打出两张，九莲宝灯做不成
+        var hand = Tiles.Parse("234456999m67m88m 1p");
 
-        var result = Draw(hand, canRiichi: true);
+        var result = Draw(hand, canRiichi: true, table: Table(othersDiscards: "11m"));
 
         Assert.Equal((DrawAction.Discard, hand[^1]), Act(result));
     }

@@ -3,6 +3,9 @@ using MahjongAI.Processors;
 using MahjongAI.Processors.YakuAnalyzers;
 using MahjongAI.StandardMahjong;
 
+// 拆分流程器使用静态缓存，测试逐个运行
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace MahjongAI.Tests;
 
 /// <summary>
@@ -36,7 +39,7 @@ internal static class Tiles
     public static int One(string tile, int copy = 0) => Parse(tile, copy)[0];
 
     /// <summary>
-    /// 按 DecideOnDraw 的顺序建好上下文并给所有役种打分；seen 是别家打出的牌，场风自风都是东。
+    /// 按 DecideOnDraw 的顺序建好上下文并给所有役种打分；seen 是别家打出的牌（从 1 枚目起），场风自风都是东。
     /// </summary>
     public static CalcContext Scored(string hand, Face[]? melds = null, string seen = "")
     {
@@ -48,7 +51,7 @@ internal static class Tiles
             handIDs = pais.Select(p => p.ToID()).ToList(),
             globalGameData = new GlobalGameData
             {
-                playerGameDataList = [new PlayerGameData { droppedPaiList = Parse(seen, 2), fuLouList = melds.Select(f => f.tiles).ToList() }],
+                playerGameDataList = [new PlayerGameData { droppedPaiList = Parse(seen, 1), fuLouList = melds.Select(f => f.tiles).ToList() }],
                 doraShowPaiList = [],
             },
             fuLouList = melds.ToList(),
