@@ -147,6 +147,17 @@ public class DecisionProviderTests
     }
 
     [Fact]
+    public void DecideOnDraw_OpenTanyao_ThrowsATerminal()
+    {
+        var chi = new MeldPublic(MeldKind.Chi, Tiles.Parse("234p", 3), 4);
+
+        var result = Draw(Tiles.Parse("567m678s55p9m1s 3m"), table: Table(chi));
+
+        Assert.Equal("食断", result.CandidateTraces[0].TileStrategy);
+        Assert.Contains(result.TileNo!.Value / 4, new[] { 8, 18 });     // 9m 或 1s
+    }
+
+    [Fact]
     public void Winds_27To30_PickEastToNorth()
     {
         var chi = new MeldPublic(MeldKind.Chi, Tiles.Parse("123m", 3), 4);

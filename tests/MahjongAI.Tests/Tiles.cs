@@ -39,9 +39,9 @@ internal static class Tiles
     public static int One(string tile, int copy = 0) => Parse(tile, copy)[0];
 
     /// <summary>
-    /// 按 DecideOnDraw 的顺序建好上下文并给所有役种打分；seen 是别家打出的牌（从 1 枚目起），场风自风都是东。
+    /// 按 DecideOnDraw 的顺序建好上下文并给所有役种打分；seen 是别家打出的牌（从 1 枚目起），dora 是宝牌指示牌（3 枚目），场风自风都是东。
     /// </summary>
-    public static CalcContext Scored(string hand, Face[]? melds = null, string seen = "")
+    public static CalcContext Scored(string hand, Face[]? melds = null, string seen = "", string dora = "")
     {
         melds ??= [];
         var pais = Parse(hand);
@@ -52,7 +52,7 @@ internal static class Tiles
             globalGameData = new GlobalGameData
             {
                 playerGameDataList = [new PlayerGameData { droppedPaiList = Parse(seen, 1), fuLouList = melds.Select(f => f.tiles).ToList() }],
-                doraShowPaiList = [],
+                doraShowPaiList = Parse(dora, 3),
             },
             fuLouList = melds.ToList(),
             fuLouCount = melds.Length,
