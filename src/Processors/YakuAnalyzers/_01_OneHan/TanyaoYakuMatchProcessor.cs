@@ -72,12 +72,12 @@ internal static class TanyaoYakuMatchProcessor
                 else s += 2;
             }
 
-            // 7. 安全阈值：负分不生效，上限 100
+            // 7. 安全阈值：负分不生效
             if (s < 0) s = 0;
-            // For example, 2 melds (46) plus 2 clean sets (46) plus a clean head (13) give 105,
-            // which counts as 100.
-            if (s > 100) s = 100;
 
+            // The score is clamped to 0..100. For example, 2 melds (46) plus 2 clean sets (46)
+            // plus a clean head (13) give 105, which counts as 100.
+            if (s > 100) s = 100;
             if (s > best) best = s;
         }
 
