@@ -44,8 +44,7 @@ public class DecisionProviderTests
     [Fact]
     public void Create_WorksWithoutSetUp_AndUseFactoryHandsOutTheCallersProvider()
     {
-        var tsumo = Draw(Tiles.Parse("123m456p789s5s444z 5s"), canTsumo: true);
-        Assert.Equal(DrawAction.Tsumo, tsumo.Action);
+        Assert.IsType<DefaultDecisionProvider>(DecisionProvider.Create());
 
         var own = new OwnFactory();
         DecisionProvider.UseFactory(own);
