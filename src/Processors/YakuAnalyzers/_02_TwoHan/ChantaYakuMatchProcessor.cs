@@ -49,14 +49,15 @@ namespace MahjongAI.Processors.YakuAnalyzers._02_TwoHan
             int best = 0;
             foreach (var plan in ctx.splitResultEx)
             {
-                int yjSets = ctx.fuLouCount + plan.faceList.Count(HasYJ);
+                int yjFaces = plan.faceList.Count(HasYJ);
+                int yjSets = ctx.fuLouCount + yjFaces;
                 bool hasShun = meldShun || plan.faceList.Any(f => f.IsShunZi());
                 bool headYJ = plan.IsHasHead() && IsYJ(plan.GetHead());
 
                 // 四组带幺面子加幺九雀头且有顺子：满分
                 if (yjSets >= 4 && headYJ && hasShun) return 100;
 
-                int score = SET_YJ * yjSets + SET_NONYJ_PEN * plan.faceList.Count(f => !HasYJ(f));
+                int score = SET_YJ * yjSets + SET_NONYJ_PEN * (plan.faceList.Count - yjFaces);
                 if (plan.IsHasHead()) score += headYJ ? HEAD_YJ : HEAD_NONYJ_PEN;
 
                 foreach (var dz in plan.daziList)
