@@ -97,8 +97,8 @@ internal class DecideOnDrawImpl
 
         MahjongID discardTileID = originalCalcContext.tempDiscardedTile;
         // First throws if the selected ID is not in the hand, so the selector must pick a tile
-        // that is held.
-        int discardTileNo = originalCalcContext.handPais.First(t => t.ToID() == discardTileID);
+        // that is held. A plain copy is thrown before a red five.
+        int discardTileNo = originalCalcContext.handPais.OrderBy(t => t.IsRedDora()).First(t => t.ToID() == discardTileID);
 
         // Under riichi the selector's choice is discarded and the drawn tile is used. Only a
         // concealed quad of that tile may still be declared.

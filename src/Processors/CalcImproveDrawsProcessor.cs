@@ -75,11 +75,12 @@ namespace MahjongAI.Processors
                                })
                                .Select(id => (MahjongID)((int)id + 1));
 
-            // 若拆分方式最优，顺中已满足，则不需要计算搭子有效进张
-            if (pat.daziList.All(dz => IsDaZiGood(shunZhong, dz)))
+            // 若拆分方式最优，顺中已满足，则不需要计算搭子有效进张（没有搭子时仍要看孤张）
+            if (pat.daziList.Count > 0 && pat.daziList.All(dz => IsDaZiGood(shunZhong, dz)))
                 return;
 
-            // This runs only when at least one partial set is not already good enough.
+            // This runs when at least one partial set is not already good enough, or when there
+            // is none.
             foreach (var dz in pat.daziList)
                 AccumulateFromDazi(shunZhong, dz, dst);
 

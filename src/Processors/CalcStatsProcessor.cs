@@ -29,7 +29,8 @@ namespace MahjongAI.Processors
             var bingCnt = concealedTiles.Count(id => id.IsBing());
             var tiaoCnt = concealedTiles.Count(id => id.IsTiao());
             stats.MaxNumberTileCount = Math.Max(wanCnt, Math.Max(bingCnt, tiaoCnt));
-            if (stats.MaxNumberTileCount == wanCnt) stats.MaxNumberTileSuit = TileSuit.WAN;
+            if (stats.MaxNumberTileCount == 0) stats.MaxNumberTileSuit = TileSuit.None;     // 没有数牌
+            else if (stats.MaxNumberTileCount == wanCnt) stats.MaxNumberTileSuit = TileSuit.WAN;
             else if (stats.MaxNumberTileCount == bingCnt) stats.MaxNumberTileSuit = TileSuit.BING;
             else if (stats.MaxNumberTileCount == tiaoCnt) stats.MaxNumberTileSuit = TileSuit.TIAO;
             else stats.MaxNumberTileSuit = TileSuit.None;

@@ -109,10 +109,10 @@ namespace MahjongAI.Processors
             }
             if (pairNum > 7) pairNum = 7;
             int shanten = 6 - pairNum;
-            // Seven pairs and no loose single gives 1, and six pairs with fewer than two singles
-            // gives 2, because a pair cannot be completed without a different single.
+            // Six pairs and no loose single gives 1, and five pairs with one single gives 2 and
+            // with none 3, because a pair cannot be completed without a different single.
             if (shanten == 0 && singleNum == 0) return 1;
-            if (shanten == 1 && singleNum < 2) return 2;
+            if (shanten == 1 && singleNum < 2) return 3 - singleNum;
             return shanten;
         }
         private static int Quick_国士(List<MahjongID> handTiles, int fuLou)

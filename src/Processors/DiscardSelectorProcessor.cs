@@ -216,10 +216,10 @@ namespace MahjongAI.Processors
 
                 var childFuRouCounter = ctx.CreateNextContext();
                 // The hand ID list and the tile list must lose the same tile, or the two views of
-                // the child hand disagree.
+                // the child hand disagree; a plain copy goes before a red five.
                 childFuRouCounter.handIDs.Remove(newTile.tileID);
                 childFuRouCounter.handPais.Remove(childFuRouCounter.handPais
-                    .Find(p => p.ToID() == newTile.tileID));
+                    .OrderBy(p => p.IsRedDora()).First(p => p.ToID() == newTile.tileID));
                 BaseSetupProcessor.Run(childFuRouCounter);
 
                 PrefireProcessor.Run(childFuRouCounter);

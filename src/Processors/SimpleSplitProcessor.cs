@@ -24,7 +24,7 @@ namespace MahjongAI.Processors
 
         public static void Run(CalcContext calcContext)
         {
-            // splitResult persists on the context so the per-suit counts can skip repeated work.
+            // splitResult persists on the context so the per-suit keys can skip repeated work.
             // It is created only once.
             if (calcContext.splitResult == null)
                 BuildSplitResult(calcContext);
@@ -131,13 +131,14 @@ namespace MahjongAI.Processors
         {
             var s = ctx.splitResult!;
 
-            // The cache is keyed only by tile count. If the suit's tiles change but their count
-            // stays the same, the stored result is kept. A count of 0 matches the starting value,
-            // so an empty suit is never computed and its defaults stay in place.
-            if (handTiles_WAN.Count == s.tileCnt_Wan)
+            // The cache is keyed by the suit's tiles (SuitKey), so a changed suit is split again
+            // even when its count stays the same. An empty suit's key of 0 matches the starting
+            // value, so it is never computed and its defaults stay in place.
+            long key = SuitKey(handTiles_WAN);
+            if (key == s.tileCnt_Wan)
                 return;
 
-            s.tileCnt_Wan = handTiles_WAN.Count;
+            s.tileCnt_Wan = key;
 
             var tileStack = new LocalTileStack(handTiles_WAN);
 
@@ -157,10 +158,11 @@ namespace MahjongAI.Processors
         {
             var s = ctx.splitResult!;
 
-            if (handTiles_BING.Count == s.tileCnt_Bing)
+            long key = SuitKey(handTiles_BING);
+            if (key == s.tileCnt_Bing)
                 return;
 
-            s.tileCnt_Bing = handTiles_BING.Count;
+            s.tileCnt_Bing = key;
 
             var tileStack = new LocalTileStack(handTiles_BING);
 
@@ -180,10 +182,11 @@ namespace MahjongAI.Processors
         {
             var s = ctx.splitResult!;
 
-            if (handTiles_TIAO.Count == s.tileCnt_Tiao)
+            long key = SuitKey(handTiles_TIAO);
+            if (key == s.tileCnt_Tiao)
                 return;
 
-            s.tileCnt_Tiao = handTiles_TIAO.Count;
+            s.tileCnt_Tiao = key;
 
             var tileStack = new LocalTileStack(handTiles_TIAO);
 
@@ -203,10 +206,11 @@ namespace MahjongAI.Processors
         {
             var s = ctx.splitResult!;
 
-            if (handTiles_ZI.Count == s.tileCnt_Zi)
+            long key = SuitKey(handTiles_ZI);
+            if (key == s.tileCnt_Zi)
                 return;
 
-            s.tileCnt_Zi = handTiles_ZI.Count;
+            s.tileCnt_Zi = key;
 
             // 快速统计：将牌数 & 刻子数
             var (cnt2, cnt3p) = CountZiPairsAndTriplets(handTiles_ZI);
@@ -250,6 +254,16 @@ namespace MahjongAI.Processors
                 // 没有雀头时，最大面子数 & 最大搭子数
                 s.HuaSeSplitResult_字牌.maxFaceDaziCnt = (0, 0);
             }
+        }
+
+        /// <summary>
+        /// 花色内容的键：每种牌的张数占 3 bit，位置取 ID % 20（同一花色内各不相同）
+        /// </summary>
+        private static long SuitKey(List<MahjongID> tiles)
+        {
+            long key = 0;
+            foreach (var id in tiles) key += 1L << ((int)id % 20 * 3);
+            return key;
         }
 
         /// <summary>
@@ -753,11 +767,11 @@ namespace MahjongAI.Processors
 
         public HuaSeSplitResult[] HuaSeSplitResult;
 
-        // 各花色拆分进度标记：记录上次拆分时扫描到的牌数（==0 表示尚未拆分或该花色无牌）
-        public int tileCnt_Wan = 0;
-        public int tileCnt_Bing = 0;
-        public int tileCnt_Tiao = 0;
-        public int tileCnt_Zi = 0;
+        // 各花色拆分进度标记：记录上次拆分时该花色的牌（SuitKey，==0 表示尚未拆分或该花色无牌）
+        public long tileCnt_Wan = 0;
+        public long tileCnt_Bing = 0;
+        public long tileCnt_Tiao = 0;
+        public long tileCnt_Zi = 0;
 
         public HandSplitResult()
         {

@@ -98,6 +98,17 @@ public class DecisionProviderTests
     }
 
     [Fact]
+    public void DecideOnDraw_ThrowsAPlainFiveBeforeTheRedOne()
+    {
+        // 赤 5m 在手，摸到普通 5m：打一张 5m 即听牌
+        var hand = Tiles.Parse("456p789s11z46m99s");
+        hand.Add(19);
+        hand.Add(Tiles.One("5m"));
+
+        Assert.Equal((DrawAction.Discard, hand[^1]), Act(Draw(hand)));
+    }
+
+    [Fact]
     public void DecideOnDraw_Riichi_WhenReady_SilentWhenTwoOrFewerWinningTilesRemain()
     {
         // 断幺，嵌 5s 听牌，打东

@@ -19,6 +19,12 @@ public class HandAnalysisTests
         Assert.Equal((-1, ShantenPath.Normal), (complete.xiangTingShu, complete.primaryPath));
         Assert.All(complete.splitResultEx, s => Assert.Equal((true, 4), (s.IsHasHead(), s.faceList.Count)));
 
+        // 同花色换一张（张数不变）也要重新拆分：3m 换成 9m 后听 3m
+        complete.handIDs[2] = MahjongID.WAN_9;
+        SimpleSplitProcessor.Run(complete);
+        CalcXiangTingShuProcessor.Run(complete);
+        Assert.Equal(0, complete.xiangTingShu);
+
         var sixPairs = Scored("1133m5577p2288s1z2z");
         Assert.Equal((0, ShantenPath.Chiitoi), (sixPairs.xiangTingShu, sixPairs.shantenPath));
 
@@ -31,7 +37,7 @@ public class HandAnalysisTests
     }
 
     [Fact]
-    public void EffectiveDraws_AreTheTilesThatLowerShanten_CountedByCopiesLeft()
+    public void EffectiveDraws_AreTheTilesThatLowerShanten_CountedByCopiesLeft_ImproveDrawsTheRest()
     {
         var ctx = Scored("123m456p789s11z23s", seen: "1s");
         CalcEffectiveDrawsProcessor.Run(ctx);
@@ -39,6 +45,12 @@ public class HandAnalysisTests
 
         Assert.Equal(new[] { MahjongID.TIAO_1, MahjongID.TIAO_4 }, ctx.effectiveDraws.OrderBy(id => id));
         Assert.Equal(7, ctx.effectiveDrawCount);
+
+        // 单骑：拆分里没有搭子，孤张 5s 的邻张是改良牌
+        var tanki = Scored("123m456p789s111z5s");
+        CalcEffectiveDrawsProcessor.Run(tanki);
+        CalcImproveDrawsProcessor.Run(tanki);
+        Assert.Equal(new[] { MahjongID.TIAO_4, MahjongID.TIAO_6 }, tanki.improveDraws);
     }
 
     [Fact]

@@ -98,6 +98,14 @@ public class YakuScorerTests
     }
 
     [Fact]
+    public void SanshokuDoujun_ARunWithADeadTile_ScoresZero_EvenWithItsOtherTilesHeld()
+    {
+        // 3m 全部可见：123、234、345 做不成，只剩手里一张都没有的顺子，每色 3×4 分
+        var ctx = Scored("12m123p123s11z", seen: "333m", dora: "3m");
+        Assert.Equal(36, ctx.yakuMatchScores[YakuType.SanshokuDoujun]);
+    }
+
+    [Fact]
     public void ChuurenPoutou_TilesOfTheScoredSuit_AreNotCountedOffSuit()
     {
         // 1m×4: 17，9m 还有 4 张: 4，2-4m 各一: 33，5-8m 牌山有: 4，多余张: 8；没有别的花色

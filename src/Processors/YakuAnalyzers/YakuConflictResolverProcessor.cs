@@ -50,8 +50,8 @@ namespace MahjongAI.Processors.YakuAnalyzers
                 foreach (var h in highYakumans) RemoveSuperseded(kept, h);
             }
 
-            // 维度 4：每条 YakuMeta.Supersedes 声明的“吃掉”关系
-            foreach (var y in kept.ToArray())
+            // 维度 4：每条 YakuMeta.Supersedes 声明的“吃掉”关系；役满的覆盖只由维度 1 按规则处理
+            foreach (var y in kept.Where(y => Meta[y].YakumanTier == 0).ToArray())
             {
                 // A yaku that has already been removed earlier in this loop still applies its
                 // Supersedes list, because the snapshot was taken first.
@@ -73,16 +73,15 @@ namespace MahjongAI.Processors.YakuAnalyzers
         }
 
         /// <summary>
-        /// All the flags are computed once before any removal, so removing one yaku does not clear
-        /// the flag it contributed.
+        /// The flags are computed once before any removal, except the two suit flags, which are
+        /// read from the current set so that of a single-suit and a three-suit yaku only the one
+        /// checked first is removed.
         /// </summary>
         private static void ApplyAttributeExclusions(HashSet<YakuType> kept)
         {
             bool hasTriplet = kept.Any(y => Meta[y].NeedsTriplet);
             bool hasHonor = kept.Any(y => Meta[y].NeedsHonor);
             bool hasTerminal = kept.Any(y => Meta[y].NeedsTerminals);
-            bool hasOneSuit = kept.Any(y => Meta[y].SingleSuitOnly);
-            bool hasThreeSuits = kept.Any(y => Meta[y].NeedsThreeSuits);
             bool hasChiitoi = kept.Contains(YakuType.Chiitoitsu);
             bool hasKokushi = kept.Contains(YakuType.KokushiMusou)
                            || kept.Contains(YakuType.Kokushi13);
@@ -106,14 +105,14 @@ namespace MahjongAI.Processors.YakuAnalyzers
                 }
 
                 // 清一色 vs 混色系
-                if (m.SingleSuitOnly && hasThreeSuits)
+                if (m.SingleSuitOnly && kept.Any(y => Meta[y].NeedsThreeSuits))
                 {
                     kept.Remove(yaku);
                     continue;
                 }
 
                 // 混色系 vs. 清一色
-                if (m.NeedsThreeSuits && hasOneSuit)
+                if (m.NeedsThreeSuits && kept.Any(y => Meta[y].SingleSuitOnly))
                 {
                     kept.Remove(yaku);
                     continue;
@@ -135,8 +134,9 @@ namespace MahjongAI.Processors.YakuAnalyzers
             {
                 foreach (var peer in Meta[yaku].Exclusives)
                 {
-                    // Both yaku of a pair may be looked at twice, once from each side; the check
-                    // here skips a peer that has already been removed.
+                    // Both yaku of a pair may be looked at twice, once from each side; a yaku that
+                    // has already lost stops competing, and a peer already removed is skipped.
+                    if (!kept.Contains(yaku)) break;
                     if (!kept.Contains(peer)) continue;
                     YakuType loser = PickLoser(yaku, peer, scores);
                     kept.Remove(loser);

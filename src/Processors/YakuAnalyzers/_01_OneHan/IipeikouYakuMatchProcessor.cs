@@ -133,13 +133,12 @@ internal static class IipeikouYakuMatchProcessor
         //【pattern.Dazi】存在 targetShunzi 的搭子 -> dazi_contained_targetShunzi = 1
         int dazi_contained_targetShunzi = pattern.daziList.Any(d => targetShunzi.IsContain(d)) ? 1 : 0;
 
-        // For example, one finished run plus a matching partial gives 60 + 20 = 80. Two finished
-        // runs give 100, whatever partials there are. Three or more matches fall to the last
-        // branch.
+        // For example, one finished run plus a matching partial gives 60 + 20 = 80. Two or more
+        // finished runs give 100, whatever partials there are.
         return pattern_face_contain_targetShunzi_times switch
         {
-            // 出现 2 次
-            2 => 100,
+            // 出现 2 次以上
+            >= 2 => 100,
 
             // 出现 1 次
             1 => 60 + 20 * dazi_contained_targetShunzi,

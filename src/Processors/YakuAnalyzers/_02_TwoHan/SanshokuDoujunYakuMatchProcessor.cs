@@ -78,16 +78,18 @@ namespace MahjongAI.Processors.YakuAnalyzers._02_TwoHan
             MahjongID id2 = GetId(suit, n + 2);
 
             int score = 0;
+            int need;
 
-            score += ScoreNeedTile(ctx, id0);
-            // The check after each tile stops at the first tile with none left.
-            if (score <= IMPOSSIBLE) return IMPOSSIBLE;
+            // Each tile's own score is checked, so a held tile before it cannot lift the sentinel;
+            // the check stops at the first tile with none left.
+            score += need = ScoreNeedTile(ctx, id0);
+            if (need <= IMPOSSIBLE) return IMPOSSIBLE;
 
-            score += ScoreNeedTile(ctx, id1);
-            if (score <= IMPOSSIBLE) return IMPOSSIBLE;
+            score += need = ScoreNeedTile(ctx, id1);
+            if (need <= IMPOSSIBLE) return IMPOSSIBLE;
 
-            score += ScoreNeedTile(ctx, id2);
-            if (score <= IMPOSSIBLE) return IMPOSSIBLE;
+            score += need = ScoreNeedTile(ctx, id2);
+            if (need <= IMPOSSIBLE) return IMPOSSIBLE;
 
             // Each suit is kept at 0 or above so that one weak suit cannot drag the others down.
             if (score < 0) score = 0;
