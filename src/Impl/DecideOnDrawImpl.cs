@@ -126,14 +126,14 @@ internal class DecideOnDrawImpl
                     [candidateTrace]);
             }
 
-            var candidateTrace1 = new CandidateTrace
+            var riichiDiscardTrace = new CandidateTrace
             {
                 DrawAction = DrawAction.Discard,
                 TileNos = [discardTileNo],
                 CustomInfo = "已经立直，并且摸到的牌不满足可以暗杠的条件，只能直接打出"
             };
 
-            return new DrawResult(DrawAction.Discard, discardTileNo, [candidateTrace1]);
+            return new DrawResult(DrawAction.Discard, discardTileNo, [riichiDiscardTrace]);
         }
 
         if (request.CanKan)
@@ -189,14 +189,14 @@ internal class DecideOnDrawImpl
 
                 // 达到阈值的所有候选役种
                 var candidateYakus = new List<YakuType>();
-                foreach (var StringContainerHan in subContext.yakuMatchScores)
+                foreach (var yakuScore in subContext.yakuMatchScores)
                 {
                     // Only yaku whose match score reaches the threshold for zero shanten are
                     // counted as really available.
-                    if (StringContainerHan.Value >=
-                        YakuThresholds.GetForShanten(StringContainerHan.Key, 0))
+                    if (yakuScore.Value >=
+                        YakuThresholds.GetForShanten(yakuScore.Key, 0))
                     {
-                        candidateYakus.Add(StringContainerHan.Key);
+                        candidateYakus.Add(yakuScore.Key);
                     }
                 }
 
@@ -216,16 +216,16 @@ internal class DecideOnDrawImpl
                 }
 
                 //然后计算除立直外的役种判定
-                int FanExceptRiichi = 0;
+                int fanExceptRiichi = 0;
                 // Riichi is skipped because only the value the hand has without it matters here.
-                foreach (var SHan in candidateYakus)
+                foreach (var yaku in candidateYakus)
                 {
-                    if (SHan == YakuType.Riichi)
+                    if (yaku == YakuType.Riichi)
                     {
                         continue;
                     }
 
-                    FanExceptRiichi += YakuFanShuRegistry.GetFanShu(SHan);
+                    fanExceptRiichi += YakuFanShuRegistry.GetFanShu(yaku);
                 }
 
                 //然后计算宝牌的期望
@@ -233,7 +233,7 @@ internal class DecideOnDrawImpl
 
 
                 //如果满足《特·立直判定》，则不立直
-                if (FanExceptRiichi + subContext.doraUseExpectation >= 4)
+                if (fanExceptRiichi + subContext.doraUseExpectation >= 4)
                 {
                     CandidateTrace ct = new()
                     {
@@ -278,7 +278,7 @@ internal class DecideOnDrawImpl
         }
 
         // A plain discard is also the fallback when riichi is offered but the hand is not ready.
-        CandidateTrace candidateTrace2 = new()
+        CandidateTrace plainDiscardTrace = new()
         {
             DrawAction = DrawAction.Discard,
             TileNos = [discardTileNo],
@@ -293,7 +293,7 @@ internal class DecideOnDrawImpl
 
         return new DrawResult(DrawAction.Discard, discardTileNo,
             new List<CandidateTrace>(1 + candidateTraces.Count)
-                { candidateTrace2 }.Concat(candidateTraces).ToList());
+                { plainDiscardTrace }.Concat(candidateTraces).ToList());
     }
 
 
@@ -401,7 +401,7 @@ internal class DecideOnDrawImpl
     /// </summary>
     private static bool CanAnKan(List<HandSplitterPatternEx> splitResultEx, MahjongID discardTileID)
     {
-        bool flag = true;
+        bool canAnKan = true;
 
         foreach (var patternEx in splitResultEx)
         {
@@ -417,10 +417,10 @@ internal class DecideOnDrawImpl
 
             if (!existCanAnKan)
             {
-                flag = false;
+                canAnKan = false;
                 break;
             }
         }
-        return flag;
+        return canAnKan;
     }
 }
