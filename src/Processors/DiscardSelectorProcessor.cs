@@ -9,6 +9,7 @@ using MahjongAI.Config;
 using MahjongAI.Processors.YakuAnalyzers;
 using MahjongAI.Processors.FastSplit;
 using MahjongAI.Processors.DoraCalcers;
+using MahjongAI.Utils;
 
 
 namespace MahjongAI.Processors
@@ -25,52 +26,41 @@ namespace MahjongAI.Processors
             var pool = ctx.handIDs;
             var eff = ctx.tileEfficiency;
 
-            // 公用表：当前手牌的出现次数
-            Dictionary<MahjongID, int> cnt = CountById(pool);
-
             switch (ctx.tileStrategy)
             {
                 case TileStrategy.Riichi:
                     Riichi_SelectTileProcessor.Run(ctx);
                     // The selector must leave at least one entry in selectedTiles, or First
                     // throws.
-                    var riichiChosen = ctx.selectedTiles.OrderByDescending(x => x.unifiedScore).ThenByDescending(x => x.speedScore).ThenByDescending(x => x.subYakuMatchScore).First().tileID;
-                    ctx.tempDiscardedTile = riichiChosen;
+                    ctx.tempDiscardedTile = ctx.selectedTiles.OrderByDescending(x => x.unifiedScore).ThenByDescending(x => x.speedScore).ThenByDescending(x => x.subYakuMatchScore).First().tileID;
                     return;
 
                 case TileStrategy.Chiitoi:
-                    var chiToiChosen = PickByEffAndDora(ctx);
-                    ctx.tempDiscardedTile = chiToiChosen;
+                    ctx.tempDiscardedTile = PickByEffAndDora(ctx);
                     return;
 
                 case TileStrategy.Honitsu:
-                    var targetSuit = ctx.targetSuit;
-
                     // Only off-suit number tiles are discard candidates, because honors fit a
                     // half-flush. If none are left, the whole hand is used.
-                    var pool2 = pool.Where(t => (t.GetSuit() != targetSuit) && (!t.IsHonor())).ToList();
-                    var honitsuSafeChosen = pool2.Count > 0 ? PickByEfficiency(ctx, pool2, eff) : PickByEfficiency(ctx, pool, eff);
-                    ctx.tempDiscardedTile = honitsuSafeChosen;
+                    var offSuitTiles = pool.Where(t => (t.GetSuit() != ctx.targetSuit) && (!t.IsHonor())).ToList();
+                    ctx.tempDiscardedTile = offSuitTiles.Count > 0 ? PickByEfficiency(ctx, offSuitTiles, eff) : PickByEfficiency(ctx, pool, eff);
                     return;
 
                 case TileStrategy.YakuHai:
                     YakuHai_SelectTileProcessor.Run(ctx);
-                    var yakuHaiChosenID = ctx.selectedTiles.OrderByDescending(x => x.unifiedScore).ThenByDescending(x => x.speedScore).ThenByDescending(x => x.subYakuMatchScore).First().tileID;
-                    ctx.tempDiscardedTile = yakuHaiChosenID;
+                    ctx.tempDiscardedTile = ctx.selectedTiles.OrderByDescending(x => x.unifiedScore).ThenByDescending(x => x.speedScore).ThenByDescending(x => x.subYakuMatchScore).First().tileID;
                     return;
 
                 case TileStrategy.ShokuTanyao:
                     // Terminals are discarded first for tanyao. If the hand has none, the choice
                     // falls back to efficiency plus dora.
-                    var pool3 = pool.Where(t => t.IsTerminal()).ToList();
-                    if (pool3.Count > 0)
+                    var terminalTiles = pool.Where(t => t.IsTerminal()).ToList();
+                    if (terminalTiles.Count > 0)
                     {
-                        var picked = PickByEfficiency(ctx, pool3, eff);
-                        ctx.tempDiscardedTile = picked;
+                        ctx.tempDiscardedTile = PickByEfficiency(ctx, terminalTiles, eff);
                         return;
                     }
-                    var dchosen = PickByEffAndDora(ctx);
-                    ctx.tempDiscardedTile = dchosen;
+                    ctx.tempDiscardedTile = PickByEffAndDora(ctx);
                     return;
 
                 case TileStrategy.None:
@@ -80,22 +70,19 @@ namespace MahjongAI.Processors
             // With no target yaku, the choice is made by efficiency plus dora alone.
             if (ctx.mainYaku == null)
             {
-                var dchosen = PickByEffAndDora(ctx);
-                ctx.tempDiscardedTile = dchosen;
+                ctx.tempDiscardedTile = PickByEffAndDora(ctx);
                 return;
             }
 
             var mainYakuDiscards = EvaluateMainYakuByDiscard(ctx, ctx.mainYaku.Value);
             if (mainYakuDiscards.Count == 0)
             {
-                var c = PickByEffAndDora(ctx);
-                ctx.tempDiscardedTile = c;
+                ctx.tempDiscardedTile = PickByEffAndDora(ctx);
             }
             else
             {
                 // The top-K tiles by target-yaku score are ranked again by efficiency alone.
-                var chosen = PickByEfficiency(ctx, mainYakuDiscards, eff);
-                ctx.tempDiscardedTile = chosen;
+                ctx.tempDiscardedTile = PickByEfficiency(ctx, mainYakuDiscards, eff);
             }
         }
 
@@ -133,22 +120,18 @@ namespace MahjongAI.Processors
                 YakuScoreRegistry.Evaluate(mainYaku, child);
 
                 // This indexer throws if Evaluate left no score for mainYaku.
-                var s = child.yakuMatchScores[mainYaku];
-
-                scored.Add((id, s));
+                scored.Add((id, child.yakuMatchScores[mainYaku]));
             }
 
             // ---- 2) 取前 K 名 ----
             int k = Math.Min(scored.Count, TOP_K_BY_MAIN);
             // OrderByDescending is a stable sort, so tiles with equal scores keep their hand
             // order.
-            var topK = scored
+            return scored
                 .OrderByDescending(x => x.score)
                 .Take(k)
                 .Select(x => x.id)
                 .ToList();
-
-            return topK;
         }
 
         static MahjongID PickByEfficiency(CalcContext ctx, IEnumerable<MahjongID> tiles,
@@ -193,7 +176,7 @@ namespace MahjongAI.Processors
 
         #region 自动决定打哪张牌
         
-        static MahjongID PickByEffAndDora(CalcContext ctx, int effDelta = 200)
+        static MahjongID PickByEffAndDora(CalcContext ctx, int effDelta = TileEfficiencyUtil.speedScoreDif)
         {
             var selectedTiles = new List<SelectedTile>();
 
@@ -214,19 +197,19 @@ namespace MahjongAI.Processors
                     speedScore = candidate.Value,
                 };
 
-                var childFuRouCounter = ctx.CreateNextContext();
+                var child = ctx.CreateNextContext();
                 // The hand ID list and the tile list must lose the same tile, or the two views of
                 // the child hand disagree; a plain copy goes before a red five.
-                childFuRouCounter.handIDs.Remove(newTile.tileID);
-                childFuRouCounter.handPais.Remove(childFuRouCounter.handPais
+                child.handIDs.Remove(newTile.tileID);
+                child.handPais.Remove(child.handPais
                     .OrderBy(p => p.IsRedDora()).First(p => p.ToID() == newTile.tileID));
-                BaseSetupProcessor.Run(childFuRouCounter);
+                BaseSetupProcessor.Run(child);
 
-                PrefireProcessor.Run(childFuRouCounter);
+                PrefireProcessor.Run(child);
 
-                DoraUseExpectationProcessor.Run(childFuRouCounter);
+                DoraUseExpectationProcessor.Run(child);
 
-                newTile.doraUseExp = childFuRouCounter.doraUseExpectation;
+                newTile.doraUseExp = child.doraUseExpectation;
 
                 // Dora expectation is weighted by 100, so an expectation of 0.5 adds 50. That can
                 // outweigh an efficiency gap of up to 50.
@@ -237,23 +220,12 @@ namespace MahjongAI.Processors
 
             ctx.selectedTiles = selectedTiles;
 
-            var choosedTile = ctx.selectedTiles
+            return ctx.selectedTiles
                 .OrderByDescending(x => x.unifiedScore)
                 .ThenByDescending(x => x.speedScore)
                 .ThenByDescending(x => x.doraUseExp)
                 .First().tileID;
-
-            return choosedTile;
         }
         #endregion
-
-
-        private static Dictionary<MahjongID, int> CountById(IEnumerable<MahjongID> ids)
-        {
-            var d = new Dictionary<MahjongID, int>();
-            foreach (var t in ids)
-                d[t] = d.TryGetValue(t, out var c) ? c + 1 : 1;
-            return d;
-        }
     }
 }

@@ -5,7 +5,7 @@ namespace MahjongAI.Utils
     /// </summary>
     internal static class TileEfficiencyUtil
     {
-        //速度评分与最高分的差在此范围内的弃牌仍作为候选（与 DiscardSelectorProcessor.PickByEffAndDora 的 effDelta 默认值一致）
-        public const int effectiveShantinDif = 200;
+        //速度评分与最高分的差在此范围内的弃牌仍作为候选（DiscardSelectorProcessor.PickByEffAndDora 的 effDelta 默认取此值）
+        public const int speedScoreDif = 200;
     }
 }

@@ -28,9 +28,9 @@ namespace MahjongAI.Processors.SelectTile.Strategy
 
             //速度评分
             var maxEff = ctx.tileEfficiency.Select(e => e.Value).Max();
-            // Every discard whose speed score is within effectiveShantinDif of the best is kept as
+            // Every discard whose speed score is within speedScoreDif of the best is kept as
             // a candidate, so a slightly slower discard can still win on yaku or dora value.
-            var bestList = ctx.tileEfficiency.Where(e => (maxEff - e.Value) <= TileEfficiencyUtil.effectiveShantinDif).ToList();
+            var bestList = ctx.tileEfficiency.Where(e => (maxEff - e.Value) <= TileEfficiencyUtil.speedScoreDif).ToList();
             foreach (var kvp in bestList)
             {
                 var selected = new SelectedTile();

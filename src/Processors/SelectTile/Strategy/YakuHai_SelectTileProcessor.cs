@@ -31,7 +31,7 @@ namespace MahjongAI.Processors.SelectTile.Strategy
             var maxEff = ctx.tileEfficiency.Where(t => !keep.Contains(t.Key)).Select(e => e.Value).Max();
             // The tolerance is five times the riichi one, trading more speed for keeping the
             // value-honor hand shape.
-            var bestList = ctx.tileEfficiency.Where(t => !keep.Contains(t.Key)).Where(e => (maxEff - e.Value) <= TileEfficiencyUtil.effectiveShantinDif * 5).ToList();
+            var bestList = ctx.tileEfficiency.Where(t => !keep.Contains(t.Key)).Where(e => (maxEff - e.Value) <= TileEfficiencyUtil.speedScoreDif * 5).ToList();
             foreach (var kvp in bestList)
             {
                 var selected = new SelectedTile();
