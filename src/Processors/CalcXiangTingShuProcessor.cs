@@ -23,7 +23,7 @@ namespace MahjongAI.Processors
 
             // The shanten number is the smallest of the three shapes; any shape reaching that
             // minimum is flagged in the path mask.
-            int min = cq(normal, cq(chiitoi, kokushi));
+            int min = Min(normal, Min(chiitoi, kokushi));
             ctx.xiangTingShu = min;
             ctx.shantenPath = ShantenPath.None;
             if (normal == min) ctx.shantenPath |= ShantenPath.Normal;
@@ -80,7 +80,7 @@ namespace MahjongAI.Processors
             }
 
             // When no suit can hold a pair, only the no-pair value applies.
-            return (sHead == int.MaxValue) ? sNoHead : cq(sNoHead, sHead);
+            return (sHead == int.MaxValue) ? sNoHead : Min(sNoHead, sHead);
         }
 
         private static int Quick_七对(List<MahjongID> handTiles, int fuLou)
@@ -138,6 +138,6 @@ namespace MahjongAI.Processors
             return 13 - usedCnt - (havePair ? 1 : 0);
         }
 
-        internal static int cq(int x, int y) => x < y ? x : y;
+        internal static int Min(int x, int y) => x < y ? x : y;
     }
 }

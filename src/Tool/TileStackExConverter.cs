@@ -48,8 +48,8 @@ namespace MahjongAI.Tool
         public static int ToIndex(MahjongID id) => ID_TO_INDEX.TryGetValue(id, out int idx) ? idx : -1;
 
         /// <summary>
-        /// 将索引转换为 MahjongID；未知索引返回 -9999
+        /// 将索引转换为 MahjongID；未知索引返回 NONE
         /// </summary>
-        public static MahjongID ToMahjongID(int index) => INDEX_TO_ID.TryGetValue(index, out var id) ? id : (MahjongID)(-9999);
+        public static MahjongID ToMahjongID(int index) => INDEX_TO_ID.TryGetValue(index, out var id) ? id : MahjongID.NONE;
     }
 }
