@@ -50,11 +50,11 @@ internal class HandSplitterPatternEx
 	/// </summary>
 	private void AddWithSort(List<TileStackEx> list, TileStackEx newItem)
 	{
-		int num = RuntimeHelpers.GetHashCode(newItem);
+		int hash = RuntimeHelpers.GetHashCode(newItem);
 		int i = 0;
 		// Inserts after equal hashes, so items with the same hash keep the order they were added
 		// in.
-		for (; i < list.Count && RuntimeHelpers.GetHashCode(list[i]) <= num; i++)
+		for (; i < list.Count && RuntimeHelpers.GetHashCode(list[i]) <= hash; i++)
 		{
 		}
 		list.Insert(i, newItem);

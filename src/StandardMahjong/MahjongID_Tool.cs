@@ -8,13 +8,13 @@ internal static class MahjongID_Tool
 	/// The unsigned compare checks a range in one step: (uint)(num - 2) &gt; 7 is true when num is
 	/// outside 2..9, since values below 2 wrap to large numbers.
 	/// </summary>
-	public static MahjongID GetPreID(MahjongID scrID)
+	public static MahjongID GetPreID(MahjongID srcID)
 	{
-		if (scrID == MahjongID.NONE)
+		if (srcID == MahjongID.NONE)
 		{
 			return MahjongID.NONE;
 		}
-		int num = (int)scrID;
+		int num = (int)srcID;
 		// Only suit values 2-9, 12-19 and 22-29 have a predecessor; for example 12 gives 11.
 		if ((uint)(num - 2) > 7u && (uint)(num - 12) > 7u && (uint)(num - 22) > 7u)
 		{
@@ -23,13 +23,13 @@ internal static class MahjongID_Tool
 		return (MahjongID)(num - 1);
 	}
 
-	public static MahjongID GetPreSkipID(MahjongID scrID)
+	public static MahjongID GetPreSkipID(MahjongID srcID)
 	{
-		if (scrID == MahjongID.NONE)
+		if (srcID == MahjongID.NONE)
 		{
 			return MahjongID.NONE;
 		}
-		int num = (int)scrID;
+		int num = (int)srcID;
 		// Needs values 3-9, 13-19 or 23-29 so that num - 2 stays in the same suit.
 		if ((uint)(num - 3) > 6u && (uint)(num - 13) > 6u && (uint)(num - 23) > 6u)
 		{
@@ -38,13 +38,13 @@ internal static class MahjongID_Tool
 		return (MahjongID)(num - 2);
 	}
 
-	public static MahjongID GetNextID(MahjongID scrID)
+	public static MahjongID GetNextID(MahjongID srcID)
 	{
-		if (scrID == MahjongID.NONE)
+		if (srcID == MahjongID.NONE)
 		{
 			return MahjongID.NONE;
 		}
-		int num = (int)scrID;
+		int num = (int)srcID;
 		// Values 1-8, 11-18 or 21-28 have a successor in the same suit.
 		if ((uint)(num - 1) > 7u && (uint)(num - 11) > 7u && (uint)(num - 21) > 7u)
 		{
@@ -53,13 +53,13 @@ internal static class MahjongID_Tool
 		return (MahjongID)(num + 1);
 	}
 
-	public static MahjongID GetNextSkipID(MahjongID scrID)
+	public static MahjongID GetNextSkipID(MahjongID srcID)
 	{
-		if (scrID == MahjongID.NONE)
+		if (srcID == MahjongID.NONE)
 		{
 			return MahjongID.NONE;
 		}
-		int num = (int)scrID;
+		int num = (int)srcID;
 		// Values 1-7, 11-17 or 21-27, so num + 2 is at most 9, 19 or 29.
 		if ((uint)(num - 1) > 6u && (uint)(num - 11) > 6u && (uint)(num - 21) > 6u)
 		{
@@ -90,40 +90,40 @@ internal static class MahjongID_Tool
 	[MethodImpl(MethodImplOptions.AggressiveInlining)]
 	public static bool IsAdjacent(MahjongID a, MahjongID b, bool includePair = true)
 	{
-		int num = (int)a;
-		int num2 = (int)b;
-		if (num < 0 || num2 < 0)
+		int valueA = (int)a;
+		int valueB = (int)b;
+		if (valueA < 0 || valueB < 0)
 		{
 			return false;
 		}
 		// Values of 30 and above are honours, which only match an identical tile.
-		if (num >= 30 || num2 >= 30)
+		if (valueA >= 30 || valueB >= 30)
 		{
 			if (includePair)
 			{
-				return num == num2;
+				return valueA == valueB;
 			}
 			return false;
 		}
 		// Rejects two tiles from different suits, where each suit is a band of ten values.
-		if (((num >= 10 || num2 >= 10) && ((uint)(num - 10) >= 10u || (uint)(num2 - 10) >= 10u)) && (((uint)(num - 20) >= 10u || (uint)(num2 - 20) >= 10u) && (num < 20 || num2 < 20)))
+		if (((valueA >= 10 || valueB >= 10) && ((uint)(valueA - 10) >= 10u || (uint)(valueB - 10) >= 10u)) && (((uint)(valueA - 20) >= 10u || (uint)(valueB - 20) >= 10u) && (valueA < 20 || valueB < 20)))
 		{
 			return false;
 		}
-		int num3 = num - num2;
-		if (num3 < 0)
+		int gap = valueA - valueB;
+		if (gap < 0)
 		{
-			num3 = -num3;
+			gap = -gap;
 		}
 		// Within a suit, a gap of 0 is a pair, and gaps of 1 or 2 are sequence neighbours; for
 		// example 13 and 15 give a gap of 2.
 		if (includePair)
 		{
-			return num3 <= 2;
+			return gap <= 2;
 		}
-		if (num3 != 1)
+		if (gap != 1)
 		{
-			return num3 == 2;
+			return gap == 2;
 		}
 		return true;
 	}
