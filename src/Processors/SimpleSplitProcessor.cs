@@ -135,10 +135,10 @@ namespace MahjongAI.Processors
             // even when its count stays the same. An empty suit's key of 0 matches the starting
             // value, so it is never computed and its defaults stay in place.
             long key = SuitKey(handTiles_WAN);
-            if (key == s.tileCnt_Wan)
+            if (key == s.suitKey_Wan)
                 return;
 
-            s.tileCnt_Wan = key;
+            s.suitKey_Wan = key;
 
             var tileStack = new LocalTileStack(handTiles_WAN);
 
@@ -159,10 +159,10 @@ namespace MahjongAI.Processors
             var s = ctx.splitResult!;
 
             long key = SuitKey(handTiles_BING);
-            if (key == s.tileCnt_Bing)
+            if (key == s.suitKey_Bing)
                 return;
 
-            s.tileCnt_Bing = key;
+            s.suitKey_Bing = key;
 
             var tileStack = new LocalTileStack(handTiles_BING);
 
@@ -183,10 +183,10 @@ namespace MahjongAI.Processors
             var s = ctx.splitResult!;
 
             long key = SuitKey(handTiles_TIAO);
-            if (key == s.tileCnt_Tiao)
+            if (key == s.suitKey_Tiao)
                 return;
 
-            s.tileCnt_Tiao = key;
+            s.suitKey_Tiao = key;
 
             var tileStack = new LocalTileStack(handTiles_TIAO);
 
@@ -207,10 +207,10 @@ namespace MahjongAI.Processors
             var s = ctx.splitResult!;
 
             long key = SuitKey(handTiles_ZI);
-            if (key == s.tileCnt_Zi)
+            if (key == s.suitKey_Zi)
                 return;
 
-            s.tileCnt_Zi = key;
+            s.suitKey_Zi = key;
 
             // 快速统计：将牌数 & 刻子数
             var (cnt2, cnt3p) = CountZiPairsAndTriplets(handTiles_ZI);
@@ -399,18 +399,18 @@ namespace MahjongAI.Processors
             var p = handSplitterPatterns[index];
 
             // 寻找所有可分解的面子
-            var daziCounts = QuickFindAllFaces(p.tileStack);
-            if (daziCounts.Count == 0) return;
+            var faces = QuickFindAllFaces(p.tileStack);
+            if (faces.Count == 0) return;
 
             // 分解
-            foreach (var dz in daziCounts)
+            foreach (var face in faces)
             {
                 var np = new HandSplitterPattern()
                 {
                     faceCount = p.faceCount + 1,
                     tileStack = new LocalTileStack(p.tileStack)
                 };
-                np.tileStack.Sub(dz);
+                np.tileStack.Sub(face);
                 np.tileStack.UpdateID();
 
                 handSplitterPatterns.Add(np);
@@ -446,29 +446,29 @@ namespace MahjongAI.Processors
             if (memo.TryGetValue(key, out var cached)) return cached;
 
             // 寻找所有可分解的搭子
-            var daziCounts = QuickFindAllDaZis(tileStack);
+            var dazis = QuickFindAllDaZis(tileStack);
 
-            if (daziCounts.Count == 0)
+            if (dazis.Count == 0)
             {
                 memo[key] = 0;
                 return 0;
             }
 
             // 只保留第一个搭子及与其冲突的搭子（剪枝）
-            var selected = daziCounts[0];
+            var selected = dazis[0];
             var good = new List<LocalTileStack>(1) { selected };
 
-            for (int i = 1; i < daziCounts.Count; i++)
+            for (int i = 1; i < dazis.Count; i++)
             {
-                if (tileStack.IsDaziConfilt(selected, daziCounts[i]))
+                if (tileStack.IsDaziConflict(selected, dazis[i]))
                 {
-                    good.Add(daziCounts[i]);
+                    good.Add(dazis[i]);
                 }
             }
-            daziCounts = good;
+            dazis = good;
 
             int max = 0;
-            foreach (var dz in daziCounts)
+            foreach (var dz in dazis)
             {
                 // Sub and Add edit the caller's stack in place, so each branch must restore it
                 // before the next branch and before returning to the caller.
@@ -644,7 +644,7 @@ namespace MahjongAI.Processors
         /// <param name="dazi1"></param>
         /// <param name="dazi2"></param>
         /// <returns></returns>
-        public bool IsDaziConfilt(LocalTileStack dazi1, LocalTileStack dazi2)
+        public bool IsDaziConflict(LocalTileStack dazi1, LocalTileStack dazi2)
         {
             byte[] cnts1 = dazi1.cnts;
             byte[] cnts2 = dazi2.cnts;
@@ -768,10 +768,10 @@ namespace MahjongAI.Processors
         public HuaSeSplitResult[] HuaSeSplitResult;
 
         // 各花色拆分进度标记：记录上次拆分时该花色的牌（SuitKey，==0 表示尚未拆分或该花色无牌）
-        public long tileCnt_Wan = 0;
-        public long tileCnt_Bing = 0;
-        public long tileCnt_Tiao = 0;
-        public long tileCnt_Zi = 0;
+        public long suitKey_Wan = 0;
+        public long suitKey_Bing = 0;
+        public long suitKey_Tiao = 0;
+        public long suitKey_Zi = 0;
 
         public HandSplitResult()
         {
@@ -790,10 +790,10 @@ namespace MahjongAI.Processors
         {
             HandSplitResult h = new HandSplitResult()
             {
-                tileCnt_Wan = tileCnt_Wan,
-                tileCnt_Bing = tileCnt_Bing,
-                tileCnt_Tiao = tileCnt_Tiao,
-                tileCnt_Zi = tileCnt_Zi,
+                suitKey_Wan = suitKey_Wan,
+                suitKey_Bing = suitKey_Bing,
+                suitKey_Tiao = suitKey_Tiao,
+                suitKey_Zi = suitKey_Zi,
             };
             CopyTo(HuaSeSplitResult_万, h.HuaSeSplitResult_万);
             CopyTo(HuaSeSplitResult_饼, h.HuaSeSplitResult_饼);
