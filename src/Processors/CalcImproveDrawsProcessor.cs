@@ -73,7 +73,7 @@ namespace MahjongAI.Processors
                                    int n = MahjongID_Tool.GetNum(id);
                                    return n != 1 && n != 7;
                                })
-                               .Select(id => (MahjongID)((int)id + 1));
+                               .Select(id => id + 1);
 
             // 若拆分方式最优，顺中已满足，则不需要计算搭子有效进张（没有搭子时仍要看孤张）
             if (pat.daziList.Count > 0 && pat.daziList.All(dz => IsDaZiGood(shunZhong, dz)))
@@ -96,16 +96,16 @@ namespace MahjongAI.Processors
             IEnumerable<MahjongID> shunZhong,
             TileStackEx dz, ISet<MahjongID> dst)
         {
-            // Types 0 and 1 add nothing here.
+            // Two-sided and edge partial sets add nothing here.
             switch (dz.GetDaziType())
             {
-                case 0:
-                case 1:
+                case TileStackEx.StackDaziType.两面搭子:
+                case TileStackEx.StackDaziType.边张搭子:
                     break;
-                case 2: // 坎张
+                case TileStackEx.StackDaziType.嵌张搭子: // 坎张
                     AccumulateFrom_KanZhang(shunZhong, dz, dst);
                     break;
-                case 3: // 对子
+                case TileStackEx.StackDaziType.对子: // 对子
                     AccumulateFrom_DuiZi(dz, dst);
                     break;
             }
@@ -122,19 +122,19 @@ namespace MahjongAI.Processors
                 int n = MahjongID_Tool.GetNum(tile);
 
                 // 边张
-                if (n == 2) dst.Add((MahjongID)((int)tile + 1));        // 二
+                if (n == 2) dst.Add(tile + 1);        // 二
 
                 // 两面
                 if (n >= 3 && n <= 7)
                 {
                     // Adding or subtracting 1 on the ID stays within the same suit only because
                     // the range of n was checked first.
-                    dst.Add((MahjongID)((int)tile - 1));
-                    dst.Add((MahjongID)((int)tile + 1));
+                    dst.Add(tile - 1);
+                    dst.Add(tile + 1);
                 }
 
                 // An 8 adds only the 7; the 9 is skipped.
-                if (n == 8) dst.Add((MahjongID)((int)tile - 1));        // 八
+                if (n == 8) dst.Add(tile - 1);        // 八
             }
         }
 
@@ -151,10 +151,10 @@ namespace MahjongAI.Processors
                 return;
 
             // left 需 ≥3；right 需 ≤7
-            if (MahjongID_Tool.GetNum(left) >= 3) dst.Add((MahjongID)((int)left - 1));
+            if (MahjongID_Tool.GetNum(left) >= 3) dst.Add(left - 1);
             // For example, a 2-4 gap adds 1 only if left is at least 3, so it is skipped, and adds
             // 5 because right is at most 7.
-            if (MahjongID_Tool.GetNum(right) <= 7) dst.Add((MahjongID)((int)right + 1));
+            if (MahjongID_Tool.GetNum(right) <= 7) dst.Add(right + 1);
         }
 
         private static void AccumulateFrom_DuiZi(TileStackEx dz, ISet<MahjongID> dst)
@@ -165,9 +165,9 @@ namespace MahjongAI.Processors
             int n = MahjongID_Tool.GetNum(first);
 
             // 二三四五六七 -> “两面”
-            if (n >= 3 && n <= 8) dst.Add((MahjongID)((int)first - 1));
+            if (n >= 3 && n <= 8) dst.Add(first - 1);
             // A pair of 2 adds only 3; a pair of 8 adds only 7; a pair of 5 adds 4 and 6.
-            if (n >= 2 && n <= 7) dst.Add((MahjongID)((int)first + 1));
+            if (n >= 2 && n <= 7) dst.Add(first + 1);
         }
 
         /// <summary>
@@ -178,11 +178,11 @@ namespace MahjongAI.Processors
         {
             switch (dazi.GetDaziType())
             {
-                case 0:
+                case TileStackEx.StackDaziType.两面搭子:
                     return true;
                 // A kanchan partial set counts as good when one of its ends is the middle of a
                 // sequence in the same split.
-                case 2:
+                case TileStackEx.StackDaziType.嵌张搭子:
                     var kan = dazi.ConvertToIDList();
                     return shunZhong.Contains(kan[0]) || shunZhong.Contains(kan[1]);
                 default:

@@ -200,13 +200,13 @@ namespace MahjongAI.StandardMahjong
                 var rankOffset = i - b; // 0..8
 
                 // 对子返回 3；相邻搭子中边张（1-2、8-9）返回 1，两面返回 0；嵌张返回 2
-                if (cnt == 2) return 3;
+                if (cnt == 2) return StackDaziType.对子;
                 // Offset 7 is the 8 tile, so 8-9 is an edge wait; offset 0 with a 2 is the 1-2
                 // edge. Limiting offset to 7 or less keeps i + 1 inside the suit.
-                if (rankOffset <= 7 && cnts[i + 1] > 0) return rankOffset == 0 || rankOffset == 7 ? 1 : 0;
+                if (rankOffset <= 7 && cnts[i + 1] > 0) return rankOffset == 0 || rankOffset == 7 ? StackDaziType.边张搭子 : StackDaziType.两面搭子;
                 // Offset 6 or less keeps i + 2 inside the suit; for example 3 and 5 form a gap
                 // wait.
-                if (rankOffset <= 6 && cnts[i + 2] > 0) return 2;
+                if (rankOffset <= 6 && cnts[i + 2] > 0) return StackDaziType.嵌张搭子;
                 // A lone numeric tile with no partner gives -1.
                 return -1;
             }

@@ -133,7 +133,7 @@ namespace MahjongAI.Processors.DoraCalcers
                 MahjongID.SANYUAN_BAI    => MahjongID.SANYUAN_FA,
                 MahjongID.SANYUAN_FA     => MahjongID.SANYUAN_ZHONG,
                 MahjongID.SANYUAN_ZHONG  => MahjongID.SANYUAN_BAI,
-                _                        => (MahjongID)((int)ind + 1),
+                _                        => ind + 1,
             };
         }
 

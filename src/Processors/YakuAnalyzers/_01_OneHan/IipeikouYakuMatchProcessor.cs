@@ -30,21 +30,21 @@ internal static class IipeikouYakuMatchProcessor
         for (int i = 0; i < 7; i++)
             AllTargetShunziStacks.Add(new TileStackEx(new List<MahjongID>
             {
-                  (MahjongID)(1 + i), (MahjongID)(2 + i), (MahjongID)(3 + i)
+                  MahjongID.WAN_1 + i, MahjongID.WAN_2 + i, MahjongID.WAN_3 + i
             }));
 
         // 2. 饼子顺子
         for (int i = 0; i < 7; i++)
             AllTargetShunziStacks.Add(new TileStackEx(new List<MahjongID>
             {
-                  (MahjongID)(11 + i), (MahjongID)(12 + i), (MahjongID)(13 + i)
+                  MahjongID.BING_1 + i, MahjongID.BING_2 + i, MahjongID.BING_3 + i
             }));
 
         // 3. 索子顺子
         for (int i = 0; i < 7; i++)
             AllTargetShunziStacks.Add(new TileStackEx(new List<MahjongID>
             {
-                  (MahjongID)(21 + i), (MahjongID)(22 + i), (MahjongID)(23 + i)
+                  MahjongID.TIAO_1 + i, MahjongID.TIAO_2 + i, MahjongID.TIAO_3 + i
             }));
     }
 

@@ -160,11 +160,11 @@ namespace MahjongAI.Processors.YakuAnalyzers._02_TwoHan
             switch (suit)
             {
                 case TileSuit.WAN:
-                    return (MahjongID)(((int)MahjongID.WAN_1) + (num - 1));
+                    return MahjongID.WAN_1 + (num - 1);
                 case TileSuit.BING:
-                    return (MahjongID)(((int)MahjongID.BING_1) + (num - 1));
+                    return MahjongID.BING_1 + (num - 1);
                 case TileSuit.TIAO:
-                    return (MahjongID)(((int)MahjongID.TIAO_1) + (num - 1));
+                    return MahjongID.TIAO_1 + (num - 1);
                 default:
                     return MahjongID.NONE;
             }

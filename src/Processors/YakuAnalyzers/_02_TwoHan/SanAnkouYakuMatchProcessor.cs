@@ -17,7 +17,7 @@ namespace MahjongAI.Processors.YakuAnalyzers._02_TwoHan
     /// - 顺子: -5/个
     /// - 明吃: -6/个
     /// - 碰、明杠或加杠: -8/个
-    /// - 雀头以及 GetDaziType() == 3 的搭子，若该牌还可能凑齐 3 张: +10/个，最多计 2 个
+    /// - 雀头以及对子搭子，若该牌还可能凑齐 3 张: +10/个，最多计 2 个
     /// - 剩余孤立牌(按牌种去重)，若该牌还可能凑齐 3 张: +1/种
     /// 
     /// 每个方案的分数限制在 0 到 100 之间
@@ -92,11 +92,11 @@ namespace MahjongAI.Processors.YakuAnalyzers._02_TwoHan
                     }
                 }
 
-                // 搭子组：仅计 GetDaziType() == 3 的搭子
+                // 搭子组：仅计对子搭子
                 foreach (var dazi in pattern.daziList)
                 {
-                    // Only partial sets whose GetDaziType() is 3 can grow into a triplet here.
-                    if (dazi.GetDaziType() == 3)
+                    // Only pair partial sets can grow into a triplet here.
+                    if (dazi.GetDaziType() == TileStackEx.StackDaziType.对子)
                     {
                         MahjongID tile = dazi.GetFirstTile();
                         int needCount = MaxPossibleCount(calcContext, tile);

@@ -137,9 +137,9 @@ namespace MahjongAI.Processors.YakuAnalyzers._02_TwoHan
         {
             switch (suit)
             {
-                case 0: return (MahjongID)(((int)MahjongID.WAN_1) + (num - 1));
-                case 1: return (MahjongID)(((int)MahjongID.BING_1) + (num - 1));
-                case 2: return (MahjongID)(((int)MahjongID.TIAO_1) + (num - 1));
+                case 0: return MahjongID.WAN_1 + (num - 1);
+                case 1: return MahjongID.BING_1 + (num - 1);
+                case 2: return MahjongID.TIAO_1 + (num - 1);
                 default: return MahjongID.NONE;
             }
         }

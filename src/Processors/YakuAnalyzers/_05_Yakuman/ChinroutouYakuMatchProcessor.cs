@@ -114,9 +114,9 @@ namespace MahjongAI.Processors.YakuAnalyzers._05_Yakuman
                 foreach (var ts in task.daziList)
                 {
                     var dzID = ts.GetFirstTile();
-                    // Type 3 is handled as a pair here; every other partial set counts as a
+                    // A pair partial set is scored as a pair; every other partial set counts as a
                     // sequence wait.
-                    if (ts.GetDaziType() == 3)  // 非顺子搭子 → 对子
+                    if (ts.GetDaziType() == TileStackEx.StackDaziType.对子)  // 非顺子搭子 → 对子
                     {
                         score += IsNumericTerminal(dzID) ? DAZI_PAIR_YJ : NONYJ_PAIR_PEN;
                     }

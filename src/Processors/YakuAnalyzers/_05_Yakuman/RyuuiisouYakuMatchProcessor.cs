@@ -165,23 +165,23 @@ namespace MahjongAI.Processors.YakuAnalyzers._05_Yakuman
                     if (tile.GetSuit() == TileSuit.TIAO)
                     {
                         int num = tile.GetNum();
-                        // With type 0, a 2-3 pair waits on 4 and a 3-4 pair waits on 2. The bonus
+                        // As a two-sided wait, a 2-3 pair waits on 4 and a 3-4 pair waits on 2. The bonus
                         // needs at least one of that tile still unseen. Other waits, such as 1 on
                         // a 2-3, are not counted because they are not green.
-                        if (daziType == 0 && (num == 2 || num == 3))
+                        if (daziType == TileStackEx.StackDaziType.两面搭子 && (num == 2 || num == 3))
                         {
                             // 2条3条 / 3条4条
                             MahjongID waitWin = num == 2 ? MahjongID.TIAO_4 : MahjongID.TIAO_2;
                             bonus += ctx.yuPaiMap[waitWin] >= 1 ? WAIT_23_OR_34 : 0;
                         }
-                        else if (daziType == 2 && num == 2)
+                        else if (daziType == TileStackEx.StackDaziType.嵌张搭子 && num == 2)
                         {
                             //2条4条
                             bonus += ctx.yuPaiMap[MahjongID.TIAO_3] >= 1 ? WAIT_24_KANCHAN : 0;
                         }
-                        else if (daziType == 3)
+                        else if (daziType == TileStackEx.StackDaziType.对子)
                         {
-                            // A type-3 partial set that starts on a green bamboo tile gets the
+                            // A pair partial set of a green bamboo tile gets the
                             // same 10 as the 2-4 gap wait.
                             bonus += IsGreen(tile) ? WAIT_24_KANCHAN : NONGREEN_PAIR_PEN;
                         }

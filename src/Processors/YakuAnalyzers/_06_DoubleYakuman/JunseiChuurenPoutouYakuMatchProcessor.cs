@@ -189,9 +189,9 @@ namespace MahjongAI.Processors.YakuAnalyzers._06_DoubleYakuman
             // 9 within a block.
             return suit switch
             {
-                0 => (MahjongID)(1 + (num - 1)),  // 万
-                1 => (MahjongID)(11 + (num - 1)), // 饼
-                2 => (MahjongID)(21 + (num - 1)), // 条
+                0 => MahjongID.WAN_1 + (num - 1),  // 万
+                1 => MahjongID.BING_1 + (num - 1), // 饼
+                2 => MahjongID.TIAO_1 + (num - 1), // 条
                 _ => MahjongID.NONE
             };
         }
