@@ -27,11 +27,11 @@ namespace MahjongAI.Processors.YakuAnalyzers._02_TwoHan
         public static void Run(CalcContext calcContext)
         {
             // 1. 检查明副露是否大于等于2，这种情况下三暗刻绝对无可能达成
-            int unResolvedFaceCount = calcContext.fuLouList?.Count(f => f.type == FaceType.Chi || f.type == FaceType.Pong || f.type == FaceType.MingGang || f.type == FaceType.JiaGang) ?? 0;
+            int openMeldCount = calcContext.fuLouList?.Count(f => f.type == FaceType.Chi || f.type == FaceType.Pong || f.type == FaceType.MingGang || f.type == FaceType.JiaGang) ?? 0;
 
             // Only open melds are counted here. Concealed kans are counted separately as concealed
             // triplets.
-            if (unResolvedFaceCount >= 2)
+            if (openMeldCount >= 2)
             {
                 calcContext.yakuMatchScores[YakuType.SanAnkou] = 0;
                 return;
@@ -78,7 +78,7 @@ namespace MahjongAI.Processors.YakuAnalyzers._02_TwoHan
                 }
 
                 // === 雀头与搭子加分 ===
-                int headPenalty = 0;
+                int pairBonusCount = 0;
                 // 雀头若还可能凑齐 3 张则计数
                 if (pattern.IsHasHead())
                 {
@@ -88,7 +88,7 @@ namespace MahjongAI.Processors.YakuAnalyzers._02_TwoHan
                     // become a triplet.
                     if (headNeedCount >= 3)
                     {
-                        headPenalty += 1; // 存在一个可以凑成暗刻的雀头
+                        pairBonusCount += 1; // 存在一个可以凑成暗刻的雀头
                     }
                 }
 
@@ -102,19 +102,19 @@ namespace MahjongAI.Processors.YakuAnalyzers._02_TwoHan
                         int needCount = MaxPossibleCount(calcContext, tile);
                         if (needCount >= 3)
                         {
-                            headPenalty += 1; // 存在一个可以凑成暗刻的搭子
+                            pairBonusCount += 1; // 存在一个可以凑成暗刻的搭子
                         }
                     }
                 }
 
                 // 封顶
-                if (headPenalty > 2) headPenalty = 2;
-                currentScore += 10 * headPenalty;
+                if (pairBonusCount > 2) pairBonusCount = 2;
+                currentScore += 10 * pairBonusCount;
 
                 // === 孤立牌组特殊处理 ===
-                System.Collections.Generic.List<MahjongID> daziTiles = pattern.remainTileStack.ConvertToIDList();
+                List<MahjongID> remainTiles = pattern.remainTileStack.ConvertToIDList();
                 // A tile is counted once however many copies of it are left over.
-                foreach (var tile in daziTiles.Distinct())
+                foreach (var tile in remainTiles.Distinct())
                 {
                     int needCount = MaxPossibleCount(calcContext, tile);
                     if (needCount >= 3)

@@ -33,9 +33,9 @@ internal static class ToitoiYakuMatchProcessor
             int score = 0;
 
             // ---------- 2. 刻子 ----------
-            int daziKz = plan.faceList.Count(f => f.IsKeZi());
+            int handKz = plan.faceList.Count(f => f.IsKeZi());
             // For example, 1 meld plus 2 triplets in the plan gives 22 * 3 = 66.
-            score += 22 * (fuLouKz + daziKz);
+            score += 22 * (fuLouKz + handKz);
 
             // ---------- 3. 顺子 ----------
             int shunCnt = plan.faceList.Count(f => f.IsShunZi());

@@ -54,7 +54,7 @@ namespace MahjongAI.Processors.YakuAnalyzers._05_Yakuman
 
             int bestScore = 0;
 
-            foreach (var task in ctx.splitResultEx)
+            foreach (var plan in ctx.splitResultEx)
             {
                 // 出现顺子或非老头刻子即跳过该拆分
                 bool hasSequence = false;
@@ -63,16 +63,16 @@ namespace MahjongAI.Processors.YakuAnalyzers._05_Yakuman
                 int score = fuLouYaoScore;  // 从副露得分开始计数
                 int handYaoCount = 0;   // 手牌老头刻子数
 
-                foreach (var task2 in task.faceList)
+                foreach (var face in plan.faceList)
                 {
-                    if (task2.IsShunZi())
+                    if (face.IsShunZi())
                     {
                         hasSequence = true;
                         break;
                     }
-                    if (task2.IsKeZi())
+                    if (face.IsKeZi())
                     {
-                        var faceID = task2.GetFirstTile();
+                        var faceID = face.GetFirstTile();
                         if (!IsNumericTerminal(faceID))
                         {
                             // An honor or simple triplet disqualifies the split the same way a
@@ -80,7 +80,7 @@ namespace MahjongAI.Processors.YakuAnalyzers._05_Yakuman
                             hasSequence = true;
                             break;
                         }
-                        score += FULOU_TRIPLET_YJ;
+                        score += HAND_TRIPLET_YJ;
                         handYaoCount++;
                     }
                 }
@@ -88,15 +88,15 @@ namespace MahjongAI.Processors.YakuAnalyzers._05_Yakuman
                 if (hasSequence) continue;
 
                 // 四组老头刻子加老头雀头：满分
-                if (task.IsHasHead())
+                if (plan.IsHasHead())
                 {
-                    var headID = task.head.GetFirstTile();
+                    var headID = plan.head.GetFirstTile();
                     if (IsNumericTerminal(headID))
                     {
-                        int totalDoubles = fuLouYaoCount + handYaoCount;
+                        int totalTriplets = fuLouYaoCount + handYaoCount;
                         // Melds and hand triplets together must reach four, on top of a terminal
                         // pair.
-                        if (totalDoubles >= 4)
+                        if (totalTriplets >= 4)
                         {
                             ctx.yakuMatchScores[YakuType.Chinroutou] = 100;
                             return;
@@ -105,13 +105,13 @@ namespace MahjongAI.Processors.YakuAnalyzers._05_Yakuman
                 }
 
                 // 雀头
-                if (task.IsHasHead())
+                if (plan.IsHasHead())
                 {
-                    var headID = task.head.GetFirstTile();
+                    var headID = plan.head.GetFirstTile();
                     score += IsNumericTerminal(headID) ? HEAD_PAIR_YJ : NONYJ_PAIR_PEN;
                 }
 
-                foreach (var ts in task.daziList)
+                foreach (var ts in plan.daziList)
                 {
                     var dzID = ts.GetFirstTile();
                     // A pair partial set is scored as a pair; every other partial set counts as a
@@ -128,7 +128,7 @@ namespace MahjongAI.Processors.YakuAnalyzers._05_Yakuman
                 }
 
                 // 散牌扫描
-                foreach (var id in task.remainTileStack.ConvertToIDList().Distinct())
+                foreach (var id in plan.remainTileStack.ConvertToIDList().Distinct())
                 {
                     score += IsNumericTerminal(id) ? SINGLE_YJ : NONYJ_SINGLE_PEN;
                 }

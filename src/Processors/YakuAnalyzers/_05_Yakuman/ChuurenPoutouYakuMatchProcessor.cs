@@ -102,11 +102,11 @@ namespace MahjongAI.Processors.YakuAnalyzers._05_Yakuman
                 // 多余张数或牌河剩余
                 int extraEx = 0; // 超出所需的张数
                 for (int n = 1; n <= 9; n++) extraEx += Math.Max(0, h[n] - NEED[n]);
-                int selfG = 0;   // 牌河剩余合计
-                for (int n = 1; n <= 9; n++) selfG += p[n];
+                int poolSum = 0;   // 牌河剩余合计
+                for (int n = 1; n <= 9; n++) poolSum += p[n];
                 // One bonus of 8 whether there are spare tiles, unseen copies, or both; neither
                 // one stacks.
-                if (extraEx >= 1 || selfG >= 1) s += EXTRA_SAME_OK;
+                if (extraEx >= 1 || poolSum >= 1) s += EXTRA_SAME_OK;
 
                 // 色拼度调整
                 int offsuitCount = ctx.handTileStackEx.ConvertToIDList()

@@ -47,8 +47,8 @@ namespace MahjongAI.Processors.YakuAnalyzers._05_Yakuman
 
             int corePts = 0;        // 种类得分
             bool allPresent = true; // 13 种是否全部持有
-            bool offsuitPair = false; // 是否已有对子
-            int pairInterceptorMaxScore = 0; // 最佳雀头候选分
+            bool hasPair = false; // 是否已有对子
+            int bestPairScore = 0; // 最佳雀头候选分
 
             // Each kind adds its kind points, and the pair score keeps only the single best kind
             // rather than a sum.
@@ -60,7 +60,7 @@ namespace MahjongAI.Processors.YakuAnalyzers._05_Yakuman
                 if (hCount >= 1) // 已持有该种类
                 {
                     corePts += C_HAVE;
-                    if (hCount >= 2) offsuitPair = true; // 已有对子
+                    if (hCount >= 2) hasPair = true; // 已有对子
                 }
                 else
                 {
@@ -75,21 +75,21 @@ namespace MahjongAI.Processors.YakuAnalyzers._05_Yakuman
 
                 // Only the strongest pair candidate counts: 5 if one is already held, 2 if it is
                 // near.
-                if (pairLineScore > pairInterceptorMaxScore)
-                    pairInterceptorMaxScore = pairLineScore;
+                if (pairLineScore > bestPairScore)
+                    bestPairScore = pairLineScore;
             }
 
             int finalScore = 0;
             
             // 13 种齐全且有对子：满分
-            if (allPresent && offsuitPair) 
+            if (allPresent && hasPair) 
             {
                 finalScore = 100;
             }
             else
             {
                 // 截断到 0~100
-                finalScore = MathEx.Clamp(corePts + pairInterceptorMaxScore, 0, 100);
+                finalScore = MathEx.Clamp(corePts + bestPairScore, 0, 100);
             }
 
             ctx.yakuMatchScores[YakuType.KokushiMusou] = finalScore;

@@ -130,7 +130,7 @@ namespace MahjongAI.Processors.YakuAnalyzers._05_Yakuman
             foreach (var split in ctx.splitResultEx)
             {
                 // 验证手牌面子全绿
-                bool starFalse = false;
+                bool notGreen = false;
                 int bonus = meldBonus;
 
                 foreach (var face in split.faceList)
@@ -139,17 +139,17 @@ namespace MahjongAI.Processors.YakuAnalyzers._05_Yakuman
                     {
                         // A hand run or triplet that is not green makes the whole split invalid.
                         // It is skipped, not scored low.
-                        if (!IsGreenShun234(face)) { starFalse = true; break; }
+                        if (!IsGreenShun234(face)) { notGreen = true; break; }
                         bonus += HAND_GREEN_SHUN;
                     }
                     else if (face.IsKeZi())
                     {
                         var tile = face.GetFirstTile();
-                        if (!IsGreen(tile)) { starFalse = true; break; }
+                        if (!IsGreen(tile)) { notGreen = true; break; }
                         bonus += HAND_GREEN_TRIPLET;
                     }
                 }
-                if (starFalse) continue;
+                if (notGreen) continue;
                 if (split.IsHasHead())
                 {
                     var headTile = split.head.GetFirstTile();
@@ -197,9 +197,9 @@ namespace MahjongAI.Processors.YakuAnalyzers._05_Yakuman
                 }
 
                 // Distinct means a leftover tile kind scores once, however many copies are left.
-                foreach (var group in split.remainTileStack.ConvertToIDList().Distinct())
+                foreach (var id in split.remainTileStack.ConvertToIDList().Distinct())
                 {
-                    bonus += IsGreen(group) ? GREEN_SINGLE : NONGREEN_SINGLE_PEN;
+                    bonus += IsGreen(id) ? GREEN_SINGLE : NONGREEN_SINGLE_PEN;
                 }
                 // The score is clamped to 0–100, so a split full of penalties still scores 0 and
                 // never goes negative. Example: 4 melds (96) plus a green head (12) is 108, which

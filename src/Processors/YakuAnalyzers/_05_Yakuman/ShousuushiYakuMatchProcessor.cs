@@ -45,17 +45,17 @@ namespace MahjongAI.Processors.YakuAnalyzers._05_Yakuman
    var wind = MahjongID_Set.FENG_PAI;
    // Only chi, or a pon or kan of a non-wind tile, adds to this count. Two of these leave too few
    // meld slots for three wind triplets.
-   int totalKongCount = 0, triplCount = 0;
+   int otherMeldCount = 0, windMeldCount = 0;
    foreach (var f in ctx.fuLouList)
    {
     var id = f.tiles[0].ToID();
     bool isWind = f.type != FaceType.Chi && wind.Contains(id);
     if (isWind)
-     triplCount++;
+     windMeldCount++;
     else
-     totalKongCount++;
+     otherMeldCount++;
     // 鸣牌中出现两副及以上非风牌面子 → 小四喜不可能
-    if (totalKongCount >= 2)
+    if (otherMeldCount >= 2)
     {
      ctx.yakuMatchScores[YakuType.Shousuushi] = 0;
      return;
@@ -81,76 +81,74 @@ namespace MahjongAI.Processors.YakuAnalyzers._05_Yakuman
    }
 
    // ---- Step C：所需风牌面子数不可超过剩余面子位 ----
-   int necessarilyPair = Math.Max(0, 3 - triplCount);
+   int neededWindTriplets = Math.Max(0, 3 - windMeldCount);
    // Example: with one wind called and two calls in total, two more wind triplets are needed and
    // two meld slots are free, so the check passes.
-   if (necessarilyPair > 4 - ctx.fuLouCount)
+   if (neededWindTriplets > 4 - ctx.fuLouCount)
    {
     ctx.yakuMatchScores[YakuType.Shousuushi] = 0;
     return;
    }
 
    // ---- Step D：评分（选最优：将牌给哪个风牌以让得分最高）----
-   var held3 = wind.Select(id => ctx.handTileStackEx.GetTileCount(id)).ToArray();
+   var handCount = wind.Select(id => ctx.handTileStackEx.GetTileCount(id)).ToArray();
    var yuCount = wind.Select(id => ctx.yuPaiMap[id]).ToArray();
    var isFuLou = wind.Select(id => ctx.fuLouList.Any(f => f.type != FaceType.Chi && f.tiles[0].ToID() == id)).ToArray();
 
    int best = 0;
-   // 尝试：第 id 种风牌用于成将
-   for (int id = 0; id < 4; id++)
+   // 尝试：第 pairIdx 种风牌用于成将
+   for (int pairIdx = 0; pairIdx < 4; pairIdx++)
    {
     // A wind that is already called is locked as a triplet, so only an uncalled wind is tried as
     // the pair.
-    if (isFuLou[id]) continue; // 已鸣刻，不可用于成将
+    if (isFuLou[pairIdx]) continue; // 已鸣刻，不可用于成将
 
     // 可行性检查：手牌+余牌张数是否足够
-    bool feasible = false;
-    int euCnt = 0;
+    bool infeasible = false;
+    int formedCnt = 0;
     for (int ix = 0; ix < 4; ix++)
     {
-     // Despite its name, this flag marks the choice as impossible; in that case this wind is
-     // skipped as the pair.
-     if (ix == id)
+     if (ix == pairIdx)
      {
       // 将牌风：手牌+余牌至少2张
-      if (held3[ix] + yuCount[ix] < 2) { feasible = true; break; }
+      if (handCount[ix] + yuCount[ix] < 2) { infeasible = true; break; }
      }
      else
      {
       // 刻子风：未鸣时手牌+余牌至少3张
-      if (!isFuLou[ix] && held3[ix] + yuCount[ix] < 3) { feasible = true; break; }
-      // euCnt counts the triplet winds already complete for this choice of pair.
-      if (isFuLou[ix] || held3[ix] >= 3) euCnt++;
+      if (!isFuLou[ix] && handCount[ix] + yuCount[ix] < 3) { infeasible = true; break; }
+      // formedCnt counts the triplet winds already complete for this choice of pair.
+      if (isFuLou[ix] || handCount[ix] >= 3) formedCnt++;
      }
     }
-    if (feasible) continue;
+    if (infeasible) continue;
 
     int score = 0;
-    bool proportion = false;
+    bool pairNear = false;
     for (int ix = 0; ix < 4; ix++)
     {
-     if (ix == id)
+     if (ix == pairIdx)
      {
       // 将牌风：若已2张则+14，若1张需余1张补将
-      if (held3[ix] >= 2) score += PAIR_FORMED;
-      else if (held3[ix] == 1 && yuCount[ix] >= 1) { score += PAIR_1P1; proportion = true; }
+      if (handCount[ix] >= 2) score += PAIR_FORMED;
+      else if (handCount[ix] == 1 && yuCount[ix] >= 1) { score += PAIR_1P1; pairNear = true; }
      }
      else
      {
-      if (isFuLou[ix] || held3[ix] >= 3) score += TRIPLET_FORMED;
-      else if (held3[ix] >= 2 && yuCount[ix] >= 1) score += TRIPLET_2P1;
-      else if (held3[ix] == 1 && yuCount[ix] >= 2) score += TRIPLET_1P2;
+      if (isFuLou[ix] || handCount[ix] >= 3) score += TRIPLET_FORMED;
+      else if (handCount[ix] >= 2 && yuCount[ix] >= 1) score += TRIPLET_2P1;
+      else if (handCount[ix] == 1 && yuCount[ix] >= 2) score += TRIPLET_1P2;
      }
     }
 
     // Full score needs three finished wind triplets plus a pair already in hand. This is checked
     // before the near bonus and the clamp.
-    if (euCnt == 3 && held3[id] >= 2)
+    if (formedCnt == 3 && handCount[pairIdx] >= 2)
     {
      best = 100; break; // 恰好三种完成且将牌已成，满分
     }
 
-    if (euCnt == 2 && proportion) score += NEAR_BONUS; // 两种已成刻，将牌可补
+    if (formedCnt == 2 && pairNear) score += NEAR_BONUS; // 两种已成刻，将牌可补
     if (score > 100) score = 100;
     if (score < 0) score = 0;
     if (score > best) best = score;

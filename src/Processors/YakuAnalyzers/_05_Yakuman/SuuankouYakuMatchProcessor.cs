@@ -65,9 +65,9 @@ namespace MahjongAI.Processors.YakuAnalyzers._05_Yakuman
     }
 
     // 规则③：动态计算手牌需补齐的刻子数量
-    int expectedShoupuZi = Math.Max(0, 4 - fixedKeZi.Count);
+    int neededTriplets = Math.Max(0, 4 - fixedKeZi.Count);
     // The Math.Max above keeps this value in 0–4, so this branch does not skip any split.
-    if (expectedShoupuZi > 4)
+    if (neededTriplets > 4)
      continue;
 
     // 候选池建立
@@ -86,35 +86,35 @@ namespace MahjongAI.Processors.YakuAnalyzers._05_Yakuman
      if (n >= 3)
       s = TRIPLET_FORMED;
      else if (n >= 2 && y >= 1)
-      s = 10;
+      s = T_2P1;
      else if (n == 1 && y >= 2)
-      s = 3;
+      s = T_1P2;
      else if (n == 0 && y >= 3)
-      s = 1;
+      s = T_0P3;
      if (s > 0) triplet.Add((id, s));
 
      int t = 0;
      if (n >= 2)
-      t = 10;
+      t = PAIR_FORMED;
      else if (n == 1 && y >= 1)
-      t = 3;
+      t = P_1P1;
      else if (n == 0 && y >= 2)
-      t = 1;
+      t = P_0P2;
      if (t > 0) pair.Add((id, t));
     }
 
     // The split is skipped when there are too few possible triplet tiles. Candidates are sorted by
     // score, highest first, so the top ones are used.
-    if (triplet.Count < expectedShoupuZi)
+    if (triplet.Count < neededTriplets)
      continue;
 
-    triplet.Sort((a, b) => b.Item2.CompareTo(a.Item2));
+    triplet.Sort((a, b) => b.score.CompareTo(a.score));
 
     // 分配刻子候选
     var usedForTrip = new HashSet<MahjongID>(fixedKeZi);
     int bonus = fixedKeZi.Count * TRIPLET_FORMED;
 
-    for (int i = 0; i < expectedShoupuZi; i++)
+    for (int i = 0; i < neededTriplets; i++)
     {
      usedForTrip.Add(triplet[i].id);
      bonus += triplet[i].score;
@@ -132,7 +132,7 @@ namespace MahjongAI.Processors.YakuAnalyzers._05_Yakuman
     bonus += bestPair.score;
 
     // 满分判断
-    if (fixedKeZi.Count == 4 && bestPair.score == 10)
+    if (fixedKeZi.Count == 4 && bestPair.score == PAIR_FORMED)
     {
      best = 100;
      break;

@@ -48,7 +48,7 @@ namespace MahjongAI.Processors.YakuAnalyzers._06_DoubleYakuman
             }
 
             int sumS = 0;
-            int fourTripletCount = 0;
+            int formedCount = 0;
 
             foreach (var id in fengPai)
             {
@@ -56,10 +56,10 @@ namespace MahjongAI.Processors.YakuAnalyzers._06_DoubleYakuman
                 int pCount = ctx.yuPaiMap[id];
                 // A triplet counts as formed when there is an open non-chi meld of this wind or
                 // when three or more copies are held in hand.
-                bool isDetected = ctx.fuLouList.Any(f => f.type != FaceType.Chi && f.tiles[0].ToID() == id) || hCount >= 3;
+                bool isFormed = ctx.fuLouList.Any(f => f.type != FaceType.Chi && f.tiles[0].ToID() == id) || hCount >= 3;
 
                 // 死牌检测：尚未成刻，且手牌加牌河剩余不到 3 张
-                if (!isDetected && hCount < 3 && hCount + pCount < 3)
+                if (!isFormed && hCount < 3 && hCount + pCount < 3)
                 {
                     ctx.yakuMatchScores[YakuType.Daisuushi] = 0;
                     return;
@@ -67,9 +67,9 @@ namespace MahjongAI.Processors.YakuAnalyzers._06_DoubleYakuman
 
                 // Formed winds skip the lookup table below, so the 16/8/4 tiers only rate winds
                 // that are still short.
-                if (isDetected)
+                if (isFormed)
                 {
-                    fourTripletCount++;
+                    formedCount++;
                     sumS += TRIPLET_FORMED;
                     continue;
                 }
@@ -81,7 +81,7 @@ namespace MahjongAI.Processors.YakuAnalyzers._06_DoubleYakuman
             }
 
             // --- 绝对下限极值推送 ---
-            if (fourTripletCount == 4)
+            if (formedCount == 4)
             {
                 // 四组风牌刻子齐全，直接满分
                 ctx.yakuMatchScores[YakuType.Daisuushi] = 100;

@@ -26,7 +26,7 @@ namespace MahjongAI.Processors.YakuAnalyzers._06_DoubleYakuman
         private const int PURE_STRONG = -10;  // 每个成对的中张
         private const int PURE_BAD_END = -12; // 端牌 4 张、中张各 1 且牌河无中张
 
-        // [数理奖惩 3.5] 色拼度调整
+        // 色拼度调整
         private const int OFFSUIT_SINGLE_PEN = -2; // 每一杂色单张
         private const int OFFSUIT_CAP = -16;       // 色拼封顶
 
@@ -84,13 +84,13 @@ namespace MahjongAI.Processors.YakuAnalyzers._06_DoubleYakuman
                 }
 
                 // 13 张 1112345678999 九面听
-                bool isEdgeQuad =
+                bool isNineWait =
                     numOfSuit == 13 &&
                     h[1] >= 3 && h[9] >= 3 &&
                     Enumerable.Range(2, 7).All(n => h[n] == 1);
                 // This 13-tile check needs exactly one of each middle tile, so a shape with a
                 // doubled middle tile falls through to the normal scoring.
-                if (isEdgeQuad)
+                if (isNineWait)
                 {
                     best = 100;
                     break;
@@ -120,15 +120,15 @@ namespace MahjongAI.Processors.YakuAnalyzers._06_DoubleYakuman
                 if (pairedMid > 0) s += PURE_STRONG * pairedMid;
 
                 // 端牌已有 4 张、中张各 1 且牌河无中张时扣分
-                bool keepPureStr = h[1] >= 4 || h[9] >= 4;
-                bool casualMid = Enumerable.Range(2, 7).All(n => h[n] == 1);
+                bool hasEndQuad = h[1] >= 4 || h[9] >= 4;
+                bool singleMids = Enumerable.Range(2, 7).All(n => h[n] == 1);
                 bool missPoolMid = Enumerable.Range(2, 7).All(n => p[n] == 0);
                 // This applies only when no middle tile of the suit is left unseen and an end tile
                 // is already held four times.
-                if (keepPureStr && casualMid && missPoolMid)
+                if (hasEndQuad && singleMids && missPoolMid)
                     s += PURE_BAD_END;
 
-                // [数理奖惩 3.5] 色拼度调整
+                // 色拼度调整
                 TileSuit expectedSuit;
                 switch (suit)
                 {

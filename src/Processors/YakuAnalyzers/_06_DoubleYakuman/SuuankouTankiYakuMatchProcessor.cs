@@ -44,11 +44,11 @@ namespace MahjongAI.Processors.YakuAnalyzers._06_DoubleYakuman
 
             // The splits are independent; each one picks its own set of four triplets plus a
             // single-tile wait.
-            foreach (var task in ctx.splitResultEx)
+            foreach (var plan in ctx.splitResultEx)
             {
                 // 收集已成的暗刻
                 HashSet<MahjongID> handedTriplets = new HashSet<MahjongID>(concealedKongIDs);
-                foreach (var face in task.faceList)
+                foreach (var face in plan.faceList)
                 {
                     if (face.IsKeZi()) handedTriplets.Add(face.GetFirstTile());
                 }
@@ -58,7 +58,7 @@ namespace MahjongAI.Processors.YakuAnalyzers._06_DoubleYakuman
                 if (neededTotal > 4) continue;
 
                 // 候选刻子估分
-                var sArray = new List<(MahjongID id, int logic)>();
+                var candidates = new List<(MahjongID id, int score)>();
                 foreach (var id in MahjongID_Set.STANDARD_PAI)
                 {
                     if (handedTriplets.Contains(id)) continue;
@@ -71,14 +71,14 @@ namespace MahjongAI.Processors.YakuAnalyzers._06_DoubleYakuman
                     else if (hCount == 1 && pCount >= 2) s = T_1P2;
                     else if (hCount == 0 && pCount >= 3) s = T_0P3;
 
-                    if (s > 0) sArray.Add((id, s));
+                    if (s > 0) candidates.Add((id, s));
                 }
 
                 // 取分数最高的候选
-                if (sArray.Count < neededTotal) continue;
+                if (candidates.Count < neededTotal) continue;
                 // Sorting highest first makes the loop below take the neededTotal strongest
                 // candidates.
-                sArray.Sort((a, b) => b.logic.CompareTo(a.logic));
+                candidates.Sort((a, b) => b.score.CompareTo(a.score));
 
                 HashSet<MahjongID> selTriplet = new HashSet<MahjongID>(handedTriplets);
 
@@ -86,8 +86,8 @@ namespace MahjongAI.Processors.YakuAnalyzers._06_DoubleYakuman
                 int sumS = handedTriplets.Count * TRIPLET_FORMED;
                 for (int i = 0; i < neededTotal; i++)
                 {
-                    selTriplet.Add(sArray[i].id);
-                    sumS += sArray[i].logic;
+                    selTriplet.Add(candidates[i].id);
+                    sumS += candidates[i].score;
                 }
 
                 // 寻找不属于所选刻子的单骑等待牌
@@ -98,10 +98,10 @@ namespace MahjongAI.Processors.YakuAnalyzers._06_DoubleYakuman
                     if (selTriplet.Contains(id)) continue;
                     int hCount = ctx.handTileStackEx.GetTileCount(id);
                     int pCount = ctx.yuPaiMap[id];
-                    int logic = 0;
-                    if (hCount == 1 && pCount >= 1) logic = TANKI_1P1;
-                    else if (hCount == 0 && pCount >= 2) logic = TANKI_0P2;
-                    if (logic > bestTankiExp) bestTankiExp = logic;
+                    int tankiScore = 0;
+                    if (hCount == 1 && pCount >= 1) tankiScore = TANKI_1P1;
+                    else if (hCount == 0 && pCount >= 2) tankiScore = TANKI_0P2;
+                    if (tankiScore > bestTankiExp) bestTankiExp = tankiScore;
                 }
 
                 // 没有可用的单骑牌
