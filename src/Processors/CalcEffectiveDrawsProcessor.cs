@@ -30,12 +30,12 @@ namespace MahjongAI.Processors
             // There are at most 34 tile kinds, so this capacity avoids reallocation.
             var effDraws = new List<MahjongID>(34);// 其实不会有34种进张，这里设置成 34 是为了防止 List扩容
 
-            bool isEffDrawMust = false; // 是否只检查与刚摸到的牌相邻的候选牌
+            bool onlyNearDrawn = false; // 是否只检查与刚摸到的牌相邻的候选牌
             // Requires a non-empty hand; an empty list makes the ^1 index throw.
             var drewTile = handIDs[^1];
             if (upEffDraws != null && upEffDraws.Count > 0)
             {
-                isEffDrawMust = true;
+                onlyNearDrawn = true;
                 for (int i = 0; i < upEffDraws.Count; i++)
                 {
                     // Earlier draws not adjacent to the new tile keep their effect and are carried
@@ -62,7 +62,7 @@ namespace MahjongAI.Processors
             {
                 // In incremental mode, only candidates near the drawn tile can change, so only
                 // those are re-tested.
-                if (isEffDrawMust && !MahjongID_Tool.IsAdjacent(candidateTiles[i], drewTile, true)) continue;
+                if (onlyNearDrawn && !MahjongID_Tool.IsAdjacent(candidateTiles[i], drewTile, true)) continue;
 
                 newHandTiles[lastIdx] = candidateTiles[i];
                 // The split result is copied for each candidate, so one trial cannot leak state

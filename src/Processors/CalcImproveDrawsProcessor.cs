@@ -143,8 +143,8 @@ namespace MahjongAI.Processors
         {
             // Assumes that a kanchan partial set always holds exactly two tiles, with the lower
             // one first.
-            var kanDot = dazi.ConvertToIDList();
-            MahjongID left = kanDot[0], right = kanDot[1];
+            var kan = dazi.ConvertToIDList();
+            MahjongID left = kan[0], right = kan[1];
 
             // 坎张夹的牌若是顺子就直接退出
             if (shunZhong.Contains(left) || shunZhong.Contains(right))

@@ -20,14 +20,14 @@ namespace MahjongAI.Processors
             bool IsYakuPai(MahjongID id) => yakuPaiList.Contains(id);
 
             var stats = new Stats();
-            var concealedTiles = new List<MahjongID>(handIDs);
+            var allTiles = new List<MahjongID>(handIDs);
 
-            foreach (var fuLou in fuLouList) concealedTiles.AddRange(fuLou.tiles.Select(x => x.ToID()));
+            foreach (var fuLou in fuLouList) allTiles.AddRange(fuLou.tiles.Select(x => x.ToID()));
 
             // 花色统计
-            var wanCnt = concealedTiles.Count(id => id.IsWan());
-            var bingCnt = concealedTiles.Count(id => id.IsBing());
-            var tiaoCnt = concealedTiles.Count(id => id.IsTiao());
+            var wanCnt = allTiles.Count(id => id.IsWan());
+            var bingCnt = allTiles.Count(id => id.IsBing());
+            var tiaoCnt = allTiles.Count(id => id.IsTiao());
             stats.MaxNumberTileCount = Math.Max(wanCnt, Math.Max(bingCnt, tiaoCnt));
             if (stats.MaxNumberTileCount == 0) stats.MaxNumberTileSuit = TileSuit.None;     // 没有数牌
             else if (stats.MaxNumberTileCount == wanCnt) stats.MaxNumberTileSuit = TileSuit.WAN;
@@ -42,9 +42,9 @@ namespace MahjongAI.Processors
             stats.YakuPairCount = groupsByID.Count(g => IsYakuPai(g.Key) && g.Count() >= 2);
 
             // 刻子统计
-            var groupsByConcealedID = concealedTiles.GroupBy(id => id);
-            stats.HonorTripletCount = groupsByConcealedID.Count(g => g.Key.IsHonor() && g.Count() >= 3);
-            stats.YakuTripletCount = groupsByConcealedID.Count(g => IsYakuPai(g.Key) && g.Count() >= 3);
+            var groupsByAllID = allTiles.GroupBy(id => id);
+            stats.HonorTripletCount = groupsByAllID.Count(g => g.Key.IsHonor() && g.Count() >= 3);
+            stats.YakuTripletCount = groupsByAllID.Count(g => IsYakuPai(g.Key) && g.Count() >= 3);
 
             // 幺九牌统计
             stats.TerminalHonorCount = handIDs.Count(id => id.IsTerminal() || id.IsHonor());

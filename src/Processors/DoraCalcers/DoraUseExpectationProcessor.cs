@@ -32,11 +32,11 @@ namespace MahjongAI.Processors.DoraCalcers
             var fuLouIds = FlattenFuLouIDs(ctx.fuLouList);
             // Meld dora are counted once per tile times their multiplier, since melded tiles stay
             // whatever is discarded.
-            double fuLouDoraCount = CountTilesWithMultiplier(fuLouIds, doraMul, W_MENTSU);
+            double doraCount = CountTilesWithMultiplier(fuLouIds, doraMul, W_MENTSU);
 
             var fuLouNos = FlattenFuLouTileNos(ctx.fuLouList);
             // Red fives in melds add 1 each, on top of any regular dora count for the same tile.
-            double fuLouRedCount = fuLouNos.Count(n => MahjongNoEx.IsRedDora(n)) * W_MENTSU;
+            double redCount = fuLouNos.Count(n => MahjongNoEx.IsRedDora(n)) * W_MENTSU;
 
             var splits = ctx.splitResultEx;
             double maxSplitDora = 0.0;
@@ -52,7 +52,7 @@ namespace MahjongAI.Processors.DoraCalcers
                 // With no splits, or none holding a dora, the hand part stays 0.
                 if (s > maxSplitDora) maxSplitDora = s;
             }
-            fuLouDoraCount += maxSplitDora;
+            doraCount += maxSplitDora;
 
             // ---------- B. 红宝牌在手牌中的特殊处理 ----------
             // 每张红宝牌按其所在拆分段（对子/面子/搭子/孤张）的最大权重累加。
@@ -83,13 +83,11 @@ namespace MahjongAI.Processors.DoraCalcers
                 if (contributionForThisRed <= 0)
                     contributionForThisRed = W_SINGLE;
 
-                // Hand red fives are added to the same total as meld red fives, so the name covers
-                // both sources.
-                fuLouRedCount += contributionForThisRed;
+                redCount += contributionForThisRed;
             }
 
             // ---------- C. 主链：基于副露常量 + 拆分期望 ----------
-            ctx.doraUseExpectation = fuLouDoraCount + fuLouRedCount;
+            ctx.doraUseExpectation = doraCount + redCount;
         }
 
         // ============================================================
@@ -106,9 +104,8 @@ namespace MahjongAI.Processors.DoraCalcers
                 var doraID = IndicatorToDora(indID);
                 // An indicator that maps to NONE adds nothing to the table.
                 if (doraID == MahjongID.NONE) continue;
-                int existing;
                 // Repeated indicators increase the count instead of overwriting it.
-                doraMul[doraID] = doraMul.TryGetValue(doraID, out existing) ? existing + 1 : 1;
+                doraMul[doraID] = doraMul.TryGetValue(doraID, out int existing) ? existing + 1 : 1;
             }
             return doraMul;
         }
