@@ -57,7 +57,7 @@ namespace MahjongAI.Processors.FastSplit
         }
 
         /// <summary>
-        /// 计算拆分方案的"相听数"（即需要多少摸牌能胡）
+        /// 计算拆分方案的"向听数"（即需要多少摸牌能胡）
         /// 值越小表示越接近胡牌，计算公式基于面子、搭子、对子的数量关系
         /// </summary>
         /// <param name="patterns"></param>
@@ -317,15 +317,15 @@ namespace MahjongAI.Processors.FastSplit
 
             for (int i = 0; i < tempDaZiRange!.Count; i++)
             {
-                TileStackEx face = tempDaZiRange[i];
-                if (tileStack.IsContain(face))
+                TileStackEx dazi = tempDaZiRange[i];
+                if (tileStack.IsContain(dazi))
                 {
                     // A partial set is taken only if it shares a tile kind with every one already
                     // chosen, so the branches of one step all compete for the same tile instead of
                     // exploring independent groups.
-                    if (IsAllContainSameTile(r, face))
+                    if (IsAllContainSameTile(r, dazi))
                     {
-                        r.Add(face);
+                        r.Add(dazi);
                     }
                 }
             }
@@ -342,31 +342,31 @@ namespace MahjongAI.Processors.FastSplit
         static List<TileStackEx> FastEnumAllDaZis(TileStackEx tileStack)
         {
             var ret = new List<TileStackEx>();
-            for (int mahjongID = 0; mahjongID < tileStack.cnts.Length; mahjongID++)
+            for (int slot = 0; slot < tileStack.cnts.Length; slot++)
             {
-                int cnt = tileStack.cnts[mahjongID];
+                int cnt = tileStack.cnts[slot];
                 if (cnt == 0) continue;
                 if (cnt >= 2)
                 {
                     var newS = new TileStackEx();
-                    newS.cnts[mahjongID] = 2;
+                    newS.cnts[slot] = 2;
                     ret.Add(newS);
                 }
-                // IDs above 30 are assumed to be honors and form no runs; ids 29 and 30 would read
+                // Slots above 30 are assumed to be honors and form no runs; slots 29 and 30 would read
                 // two slots ahead, so cnts needs at least 33 entries.
-                if (mahjongID > 30) continue;
-                if (tileStack.cnts[mahjongID + 1] > 0)
+                if (slot > 30) continue;
+                if (tileStack.cnts[slot + 1] > 0)
                 {
                     var newS = new TileStackEx();
-                    newS.cnts[mahjongID] = 1;
-                    newS.cnts[mahjongID + 1] = 1;
+                    newS.cnts[slot] = 1;
+                    newS.cnts[slot + 1] = 1;
                     ret.Add(newS);
                 }
-                if (tileStack.cnts[mahjongID + 2] > 0)
+                if (tileStack.cnts[slot + 2] > 0)
                 {
                     var newS = new TileStackEx();
-                    newS.cnts[mahjongID] = 1;
-                    newS.cnts[mahjongID + 2] = 1;
+                    newS.cnts[slot] = 1;
+                    newS.cnts[slot + 2] = 1;
                     ret.Add(newS);
                 }
             }
@@ -381,12 +381,12 @@ namespace MahjongAI.Processors.FastSplit
         static List<TileStackEx> FastEnumAllHead(TileStackEx tileStack)
         {
             var ret = new List<TileStackEx>();
-            for (int mahjongID = 0; mahjongID < tileStack.cnts.Length; mahjongID++)
+            for (int slot = 0; slot < tileStack.cnts.Length; slot++)
             {
-                if (tileStack.cnts[mahjongID] >= 2)
+                if (tileStack.cnts[slot] >= 2)
                 {
                     var newS = new TileStackEx();
-                    newS.cnts[mahjongID] = 2;
+                    newS.cnts[slot] = 2;
                     ret.Add(newS);
                 }
             }
@@ -452,20 +452,20 @@ namespace MahjongAI.Processors.FastSplit
         static List<TileStackEx> FastEnumAllFaces(TileStackEx tileStack)
         {
             var ret = new List<TileStackEx>();
-            for (int mahjongID = 0; mahjongID < tileStack.cnts.Length; mahjongID++)
+            for (int slot = 0; slot < tileStack.cnts.Length; slot++)
             {
-                if (tileStack.cnts[mahjongID] == 0) continue;
-                if (tileStack.cnts[mahjongID] >= 3)
+                if (tileStack.cnts[slot] == 0) continue;
+                if (tileStack.cnts[slot] >= 3)
                 {
-                    ret.Add(new TileStackEx() { cnts = { [mahjongID] = 3 } });
+                    ret.Add(new TileStackEx() { cnts = { [slot] = 3 } });
                 }
                 // Runs start only below 31; tiles from 31 upward form only triplets.
-                if (mahjongID > 30) continue;
-                // This only checks counts at consecutive IDs; any rule against runs crossing suits
-                // must come from the ID layout.
-                if (tileStack.cnts[mahjongID + 1] > 0 && tileStack.cnts[mahjongID + 2] > 0)
+                if (slot > 30) continue;
+                // This only checks counts at consecutive slots; any rule against runs crossing suits
+                // must come from the slot layout.
+                if (tileStack.cnts[slot + 1] > 0 && tileStack.cnts[slot + 2] > 0)
                 {
-                    ret.Add(new TileStackEx() { cnts = { [mahjongID] = 1, [mahjongID + 1] = 1, [mahjongID + 2] = 1 } });
+                    ret.Add(new TileStackEx() { cnts = { [slot] = 1, [slot + 1] = 1, [slot + 2] = 1 } });
                 }
             }
             return ret;
