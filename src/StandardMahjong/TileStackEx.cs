@@ -283,7 +283,7 @@ namespace MahjongAI.StandardMahjong
             for (int s = 0; s < NUM_NUMERIC_SUITS; s++)
             {
                 int b = SUIT_BASES[s];
-                var part = new System.Text.StringBuilder();
+                var part = new StringBuilder();
                 for (int r = 0; r < NUM_RANKS; r++)
                 {
                     for (int k = 0; k < cnts[b + r]; k++) part.Append(r + 1);

@@ -1,4 +1,8 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 
 namespace MahjongAI.Tool;
@@ -8,13 +12,13 @@ internal static class TsvUtils
 	/// <summary>
 	/// Picks the first manifest resource whose name ends with the suffix, compared ordinally.
 	/// </summary>
-	public static string LoadEmbeddedText(System.Type anchorTypeInAssembly, string resourceSuffix)
+	public static string LoadEmbeddedText(Type anchorTypeInAssembly, string resourceSuffix)
 	{
-		System.Reflection.Assembly assembly = anchorTypeInAssembly.Assembly;
+		Assembly assembly = anchorTypeInAssembly.Assembly;
 		// First throws InvalidOperationException when no resource name matches the suffix.
-		string resourceName = assembly.GetManifestResourceNames().First((string n) => n.EndsWith(resourceSuffix, System.StringComparison.Ordinal));
-		using System.IO.Stream stream = assembly.GetManifestResourceStream(resourceName);
-		using System.IO.StreamReader reader = new System.IO.StreamReader(stream, Encoding.UTF8, detectEncodingFromByteOrderMarks: true);
+		string resourceName = assembly.GetManifestResourceNames().First(n => n.EndsWith(resourceSuffix, StringComparison.Ordinal));
+		using Stream stream = assembly.GetManifestResourceStream(resourceName);
+		using StreamReader reader = new StreamReader(stream, Encoding.UTF8, detectEncodingFromByteOrderMarks: true);
 		// The whole resource is read into memory; a byte order mark overrides UTF-8.
 		return reader.ReadToEnd();
 	}
@@ -23,10 +27,10 @@ internal static class TsvUtils
 	/// Drops empty lines and lines whose first character is '#'; leading spaces still count, so "
 	/// #x" is kept.
 	/// </summary>
-	public static System.Collections.Generic.List<string> ReadLines(string tsv)
+	public static List<string> ReadLines(string tsv)
 	{
-		System.Collections.Generic.List<string> lines = new System.Collections.Generic.List<string>();
-		using (System.IO.StringReader sr = new System.IO.StringReader(tsv))
+		List<string> lines = new List<string>();
+		using (StringReader sr = new StringReader(tsv))
 		{
 			string line;
 			while ((line = sr.ReadLine()) != null)
@@ -48,9 +52,9 @@ internal static class TsvUtils
 	/// <summary>
 	/// Maps trimmed header names to column positions; on a duplicate name the later column wins.
 	/// </summary>
-	public static System.Collections.Generic.Dictionary<string, int> BuildHeaderIndex(string[] headers, System.Collections.Generic.IReadOnlyList<string> requiredHeaders)
+	public static Dictionary<string, int> BuildHeaderIndex(string[] headers, IReadOnlyList<string> requiredHeaders)
 	{
-		System.Collections.Generic.Dictionary<string, int> idx = new System.Collections.Generic.Dictionary<string, int>(headers.Length, System.StringComparer.Ordinal);
+		Dictionary<string, int> idx = new Dictionary<string, int>(headers.Length, StringComparer.Ordinal);
 		for (int i = 0; i < headers.Length; i++)
 		{
 			idx[headers[i].Trim()] = i;
@@ -60,7 +64,7 @@ internal static class TsvUtils
 		{
 			if (!idx.ContainsKey(requiredHeaders[j]))
 			{
-				throw new System.FormatException("缺少列: " + requiredHeaders[j]);
+				throw new FormatException("缺少列: " + requiredHeaders[j]);
 			}
 		}
 		return idx;
@@ -70,7 +74,7 @@ internal static class TsvUtils
 	/// A short row yields an empty string for a missing trailing column; an unknown name throws
 	/// KeyNotFoundException.
 	/// </summary>
-	public static string Get(string[] cols, System.Collections.Generic.Dictionary<string, int> idx, string name)
+	public static string Get(string[] cols, Dictionary<string, int> idx, string name)
 	{
 		int i = idx[name];
 		if (i >= cols.Length)
@@ -91,9 +95,9 @@ internal static class TsvUtils
 			return false;
 		}
 		s = s.Trim();
-		if (!(s == "是") && !(s == "1") && !s.Equals("true", System.StringComparison.OrdinalIgnoreCase))
+		if (!(s == "是") && !(s == "1") && !s.Equals("true", StringComparison.OrdinalIgnoreCase))
 		{
-			return s.Equals("y", System.StringComparison.OrdinalIgnoreCase);
+			return s.Equals("y", StringComparison.OrdinalIgnoreCase);
 		}
 		return true;
 	}
@@ -103,8 +107,7 @@ internal static class TsvUtils
 	/// </summary>
 	public static int ParseInt(string s)
 	{
-		int v;
-		return int.TryParse(s, out v) ? v : 0;
+		return int.TryParse(s, out int v) ? v : 0;
 	}
 
 	/// <summary>
@@ -112,20 +115,19 @@ internal static class TsvUtils
 	/// </summary>
 	public static TEnum ParseEnum<TEnum>(string s) where TEnum : struct
 	{
-		TEnum v;
-		if (System.Enum.TryParse<TEnum>(s, ignoreCase: false, out v))
+		if (Enum.TryParse<TEnum>(s, ignoreCase: false, out TEnum v))
 		{
 			return v;
 		}
-		throw new System.FormatException("无法解析枚举 " + typeof(TEnum).Name + ": \"" + s + "\"");
+		throw new FormatException("无法解析枚举 " + typeof(TEnum).Name + ": \"" + s + "\"");
 	}
 
 	/// <summary>
 	/// Empty segments are skipped, so "A||B" gives {A, B}; duplicates collapse; a bad name throws.
 	/// </summary>
-	public static System.Collections.Generic.HashSet<TEnum> ParseEnumSet<TEnum>(string s, char sep = '|') where TEnum : struct
+	public static HashSet<TEnum> ParseEnumSet<TEnum>(string s, char sep = '|') where TEnum : struct
 	{
-		System.Collections.Generic.HashSet<TEnum> set = new System.Collections.Generic.HashSet<TEnum>();
+		HashSet<TEnum> set = new HashSet<TEnum>();
 		if (string.IsNullOrWhiteSpace(s))
 		{
 			return set;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using MahjongAI.MahjongContext;
 using MahjongAI.StandardMahjong;
@@ -61,7 +62,7 @@ internal static class UnifiedDrawQualityProcessor
     /// 摸到 t 张牌后的单步质量
     /// </summary>
     private static double QualityOfSingleDraw(
-     System.Collections.Generic.List<MahjongID> baseIDs,
+     List<MahjongID> baseIDs,
      CalcContext srcCtx,
      MahjongID t,
      int shNow)
@@ -110,8 +111,8 @@ internal static class UnifiedDrawQualityProcessor
         double scaleV = V_MID[shAfter] / LN2;
 
         // 张数 A、种数 V 各自按指数饱和曲线映射到 0~1
-        double marginA = 1.0 - System.Math.Exp(-(A / scaleA));
-        double marginV = 1.0 - System.Math.Exp(-(V / scaleV));
+        double marginA = 1.0 - Math.Exp(-(A / scaleA));
+        double marginV = 1.0 - Math.Exp(-(V / scaleV));
 
         // Both margins are already in 0..1. With weights adding to 1, the result stays in 0..1.
         double qSingle = W_A * marginA + W_V * marginV;

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using MahjongAI.MahjongContext;
 using MahjongAI.StandardMahjong;
 
@@ -82,7 +83,7 @@ namespace MahjongAI.Processors.YakuAnalyzers._02_TwoHan
             ctx.yakuMatchScores[YakuType.Ittsuu] = best;
         }
 
-        private static bool HasTwoOrMoreNonTargetMelds(System.Collections.Generic.List<Face> fuLouList, TileSuit suit)
+        private static bool HasTwoOrMoreNonTargetMelds(List<Face> fuLouList, TileSuit suit)
         {
             int cnt = 0;
 
@@ -101,7 +102,7 @@ namespace MahjongAI.Processors.YakuAnalyzers._02_TwoHan
             return false;
         }
 
-        private static bool[] BuildCoveredMapByFuLouTargetChi(System.Collections.Generic.List<Face> fuLouList, TileSuit suit)
+        private static bool[] BuildCoveredMapByFuLouTargetChi(List<Face> fuLouList, TileSuit suit)
         {
             bool[] covered = new bool[10];
 
