@@ -9,7 +9,7 @@ namespace MahjongAI.Processors.YakuAnalyzers
     /// <summary>
     /// 在看面/点数任务的输出前，按<see cref="YakuMeta"/>过滤<see cref="CalcContext.yakuList"/>
     /// 规划模式下跳过形态筛选。
-    /// 文档对应层：详情/07 —— 优先级与排他规则。
+    /// 优先级与排他规则。
     /// </summary>
     static class YakuConflictResolverProcessor
     {
@@ -44,13 +44,13 @@ namespace MahjongAI.Processors.YakuAnalyzers
             // supersedes.
             if (!Rules.YakumanStacksLowerYaku)
             {
-                // 维度 1：高档役满压低档役满
+                // 高档役满压低档役满
                 var highYakumans = kept.Where(y => Meta[y].YakumanTier > 0).ToArray();
                 // The loop walks a snapshot array because kept changes while it runs.
                 foreach (var h in highYakumans) RemoveSuperseded(kept, h);
             }
 
-            // 维度 4：每条 YakuMeta.Supersedes 声明的“吃掉”关系；役满的覆盖只由维度 1 按规则处理
+            // 每条 YakuMeta.Supersedes 声明的“吃掉”关系；役满的覆盖只由上面的档次规则处理
             foreach (var y in kept.Where(y => Meta[y].YakumanTier == 0).ToArray())
             {
                 // A yaku that has already been removed earlier in this loop still applies its
@@ -161,7 +161,7 @@ namespace MahjongAI.Processors.YakuAnalyzers
             && !m.NeedsHonor
             && !m.NeedsTerminals;
 
-        /// <summary>维度 5：形态选择</summary>
+        /// <summary>形态选择</summary>
         private static YakuForm PickForm(
             HashSet<YakuType> kept, IReadOnlyDictionary<YakuType, int> scores)
         {

@@ -18,7 +18,7 @@ namespace MahjongAI.Processors.SelectTile.Strategy
         //大概是20符2番
         const int SUB_YAKU_CALC_SCALE = 2;
         //计算宝牌使用期望得分时用
-        //因为DoraUseExp通常只有0.01~0.1，以100为单位比较god
+        //因为DoraUseExp通常只有0.01~0.1，以100为单位比较好
         const int DORA_USE_EXP_CALC_SCALE = 100;
 
         public static void Run(CalcContext ctx)

@@ -15,7 +15,7 @@ namespace MahjongAI.Processors.SelectTile.Strategy
     static class YakuHai_SelectTileProcessor
     {
         //计算宝牌使用期望得分时用
-        //因为DoraUseExp通常只有0.01~0.1，以100为单位比较god
+        //因为DoraUseExp通常只有0.01~0.1，以100为单位比较好
         const int DORA_USE_EXP_CALC_SCALE = 100;
         
 
@@ -54,7 +54,7 @@ namespace MahjongAI.Processors.SelectTile.Strategy
                 selected.subYakuMatchScore = subYakuMatchScore;
                 // The yaku weight depends on the chosen sub-yaku, so a 2-han yaku is weighted 8
                 // and no sub-yaku weighs 0.
-                int SUB_YAKU_CALC_SCALE = CalcSubYakuScale(subYaku);
+                int subYakuCalcScale = CalcSubYakuScale(subYaku);
 
                 //宝牌使用期望
                 DoraUseExpectationProcessor.Run(nextCtx);
@@ -63,7 +63,7 @@ namespace MahjongAI.Processors.SelectTile.Strategy
                 //Unified
                 selected.unifiedScore =
                     selected.speedScore +
-                    SUB_YAKU_CALC_SCALE * selected.subYakuMatchScore +
+                    subYakuCalcScale * selected.subYakuMatchScore +
                     (int)(DORA_USE_EXP_CALC_SCALE * selected.doraUseExp);
 
                 ret.Add(selected);
