@@ -194,18 +194,18 @@ namespace MahjongAI.Impl
 
 			// The reaction returns only the tiles taken from the hand. For example, a chi of hand
 			// tiles 3 and 5 on a discarded 4 reports 3 and 5.
-			List<int> discardToHand = faceToMeld.tiles.ToList();
-			discardToHand.Remove(request.DiscardTileNo);
+			List<int> usedHandTiles = faceToMeld.tiles.ToList();
+			usedHandTiles.Remove(request.DiscardTileNo);
 
 			CandidateTrace meldTrace = new(
 				ReactionAction: action,
-				TileNos: discardToHand.ToArray(),
+				TileNos: usedHandTiles.ToArray(),
 				CustomInfo: "鸣牌比较有利"
 			);
 
 			return new ReactionResult(
 				action,
-				discardToHand,
+				usedHandTiles,
 				[meldTrace, .. traces]
 			);
 		}

@@ -36,7 +36,7 @@ namespace MahjongAI.MahjongContext
         //门前清
         public bool isMenQianQing;
 
-        //牌山牌枚举列表
+        //役牌枚举列表
         public List<MahjongID> yakuPaiList;
 
         //牌河里每种牌剩余数
